@@ -63,6 +63,14 @@ public class BundleManager : MonoBehaviour {
         }
     }
 
+    void Update() {
+        // Takes the next request off the queue once no download is running.
+        if (_currentRequest == null && _requestQueue.Count > 0) {
+            _currentRequest = _requestQueue.Dequeue();
+            StartCoroutine(Down());
+        }
+    }
+
     IEnumerator Down() {
         WWW www = new WWW(_currentRequest.path);
         yield return www;
@@ -83,6 +91,7 @@ public class BundleManager : MonoBehaviour {
         }
         www.Dispose();
         www = null;
+        _currentRequest = null;
 
         if (_requestQueue.Count == 0) {
             _isBusy = true;

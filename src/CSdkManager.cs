@@ -1,6 +1,6 @@
 using UnityEngine;
 using NtUniSdk.Unity3d;
-using Rztz;
+using Calratec;
 
 public class CSdkManager : MonoBehaviour 
 {

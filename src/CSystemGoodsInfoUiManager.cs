@@ -181,7 +181,7 @@ public class CSystemGoodsInfoUiManager : CBaseWindow {
     }
 
     void OnTowerComplete(SAssetResult obj, EDownLoadResult result) {
-        if (obj.AssetBundleObj != null && result == EDownLoadResult.DOWN_OK) {
+        if (obj.AssetBundleObj != null && result == EDownLoadResult.EN_SUCCESS) {
             // The model loaded from the bundle is the one named with the "_3" suffix.
             towerPrefab_ = obj.AssetBundleObj.Load(obj.strName + "_3", typeof(GameObject));
             towerObj_ = Instantiate(towerPrefab_) as GameObject;

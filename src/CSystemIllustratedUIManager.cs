@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Rztz;
+using Calratec;
 using LitJson;
 using System.Linq;
 
@@ -158,7 +158,7 @@ public class CSystemIllustratedUIManager : CBaseWindow
 
         InitData();
 
-        if (Rztz.CGameData.Instance().GetNewbieGuideProgress().IsOverNewbieGuide == false && Rztz.CGameData.Instance().GetTowerListCanDevelop(false) > 0)
+        if (Calratec.CGameData.Instance().GetNewbieGuideProgress().IsOverNewbieGuide == false && Calratec.CGameData.Instance().GetTowerListCanDevelop(false) > 0)
         {
             // The guide points at whichever tower sorts first in the grid, relying on the
             // sort-by-name order set in InitTowerGrid.
@@ -287,7 +287,7 @@ public class CSystemIllustratedUIManager : CBaseWindow
             if (ISingleton<CSystemIllustratedDataManager>.Instance().Kind == IllustratedKind.Enemy && ISingleton<CSystemIllustratedDataManager>.Instance().Type != IllustratedType.Normal)
             {
                 SetTypeButton(IllustratedType.Normal);
-                UpdateEnemyGrid(ISingleton<CSystemIllustratedDataManager>.Instance().GetEnemyType(Rztz.EnemyType.Normal_Creeps));
+                UpdateEnemyGrid(ISingleton<CSystemIllustratedDataManager>.Instance().GetEnemyType(Calratec.EnemyType.Normal_Creeps));
             }
         }
         else if (obj == EliteButton)
@@ -295,7 +295,7 @@ public class CSystemIllustratedUIManager : CBaseWindow
             if (ISingleton<CSystemIllustratedDataManager>.Instance().Kind == IllustratedKind.Enemy && ISingleton<CSystemIllustratedDataManager>.Instance().Type != IllustratedType.Elite)
             {
                 SetTypeButton(IllustratedType.Elite);
-                UpdateEnemyGrid(ISingleton<CSystemIllustratedDataManager>.Instance().GetEnemyType(Rztz.EnemyType.Strong_Creeps));
+                UpdateEnemyGrid(ISingleton<CSystemIllustratedDataManager>.Instance().GetEnemyType(Calratec.EnemyType.Strong_Creeps));
             }
         }
         else if (obj == BossButton)
@@ -314,7 +314,7 @@ public class CSystemIllustratedUIManager : CBaseWindow
             {               
                 // Towers with IDs 1 to 4, 6, 8, 14, 16, 19 and 20 skip the pack prompt; every
                 // other ID needs the extra resource pack unless IsDownLoadTower is set.
-                if (Rztz.CGameData.Instance().IsDownLoadTower == false && (SelectTower.GetTemplete().ID_ > 4 && SelectTower.GetTemplete().ID_ != 6
+                if (Calratec.CGameData.Instance().IsDownLoadTower == false && (SelectTower.GetTemplete().ID_ > 4 && SelectTower.GetTemplete().ID_ != 6
                     && SelectTower.GetTemplete().ID_ != 8 && SelectTower.GetTemplete().ID_ != 19 && SelectTower.GetTemplete().ID_ != 20
                     && SelectTower.GetTemplete().ID_ != 14 && SelectTower.GetTemplete().ID_ != 16))
                 {
@@ -344,7 +344,7 @@ public class CSystemIllustratedUIManager : CBaseWindow
             // by TowerStar.
             if (SelectTower.ChipNumber_ >= CGlobleConfig.GetHeroDebrisMax(SelectTower.TowerStar))
             {
-                if (Rztz.CGameData.Instance().IsDownLoadTower == false && (SelectTower.GetTemplete().ID_ > 4 && SelectTower.GetTemplete().ID_ != 6
+                if (Calratec.CGameData.Instance().IsDownLoadTower == false && (SelectTower.GetTemplete().ID_ > 4 && SelectTower.GetTemplete().ID_ != 6
                     && SelectTower.GetTemplete().ID_ != 8 && SelectTower.GetTemplete().ID_ != 19 && SelectTower.GetTemplete().ID_ != 20
                     && SelectTower.GetTemplete().ID_ != 14 && SelectTower.GetTemplete().ID_ != 16))
                 {
@@ -667,29 +667,29 @@ public class CSystemIllustratedUIManager : CBaseWindow
             AttackLabel.text = towerData.GetTemplete().TowerAttackData_.DetailDesc_;
             // Shows only the first skill; SkillList_ must hold at least one entry.
             TowerSkill.text = "[fff157]" + towerData.GetTemplete().SkillList_[0].strName_ + "：[-]" + towerData.GetTemplete().SkillList_[0].strDesc_;
-            if (towerData.GetTemplete().Attribute_ == Rztz.EAttackAttribute.EN_ATTRIBUTE_JIN)
+            if (towerData.GetTemplete().Attribute_ == Calratec.EAttackAttribute.EN_ATTRIBUTE_JIN)
             {
                 // PropertyAddList is indexed by element: 0 metal, 1 wood, 2 earth, 3 water, 4
                 // fire, 5 the sixth element; it must hold six entries.
                 ElementLabel.text = "金（+" + CGameData.Instance().GetCrystalData().PropertyAddList[0] + "%）";
             }
-            else if (towerData.GetTemplete().Attribute_ == Rztz.EAttackAttribute.EN_ATTRIBUTE_MU)
+            else if (towerData.GetTemplete().Attribute_ == Calratec.EAttackAttribute.EN_ATTRIBUTE_MU)
             {
                 ElementLabel.text = "木（+" + CGameData.Instance().GetCrystalData().PropertyAddList[1] + "%）";
             }
-            else if (towerData.GetTemplete().Attribute_ == Rztz.EAttackAttribute.EN_ATTRIBUTE_TU)
+            else if (towerData.GetTemplete().Attribute_ == Calratec.EAttackAttribute.EN_ATTRIBUTE_TU)
             {
                 ElementLabel.text = "土（+" + CGameData.Instance().GetCrystalData().PropertyAddList[2] + "%）";
             }
-            else if (towerData.GetTemplete().Attribute_ == Rztz.EAttackAttribute.EN_ATTRIBUTE_SHUI)
+            else if (towerData.GetTemplete().Attribute_ == Calratec.EAttackAttribute.EN_ATTRIBUTE_SHUI)
             {
                 ElementLabel.text = "水（+" + CGameData.Instance().GetCrystalData().PropertyAddList[3] + "%）";
             }
-            else if (towerData.GetTemplete().Attribute_ == Rztz.EAttackAttribute.EN_ATTRIBUTE_HUO)
+            else if (towerData.GetTemplete().Attribute_ == Calratec.EAttackAttribute.EN_ATTRIBUTE_HUO)
             {
                 ElementLabel.text = "火（+" + CGameData.Instance().GetCrystalData().PropertyAddList[4] + "%）";
             }
-            else if (towerData.GetTemplete().Attribute_ == Rztz.EAttackAttribute.EN_ATTRIBUTE_XIAN)
+            else if (towerData.GetTemplete().Attribute_ == Calratec.EAttackAttribute.EN_ATTRIBUTE_XIAN)
             {
                 ElementLabel.text = "仙（+" + CGameData.Instance().GetCrystalData().PropertyAddList[5] + "%）";
             }
@@ -821,7 +821,7 @@ public class CSystemIllustratedUIManager : CBaseWindow
         ModelFE.gameObject.SetActive(true);
         ModelName.spriteName = "texture_font_enemy_" + enemyTemplete.ID_;
         ModelName.MakePixelPerfect();
-        if (enemyTemplete.Attribute_ == Rztz.EDefenseAttribute.EN_ATTRIBUTE_YAO)
+        if (enemyTemplete.Attribute_ == Calratec.EDefenseAttribute.EN_ATTRIBUTE_YAO)
         {
             // The YAO defense attribute's icon index is its enum value plus one; all others use
             // the value as is.
@@ -835,7 +835,7 @@ public class CSystemIllustratedUIManager : CBaseWindow
         IsComplete = false;
         ReleaseAssets();
         bool isSpecial = true;
-        if (enemyTemplete.EnemyType_ == Rztz.EnemyType.Normal_Creeps || enemyTemplete.EnemyType_ == Rztz.EnemyType.Strong_Creeps)
+        if (enemyTemplete.EnemyType_ == Calratec.EnemyType.Normal_Creeps || enemyTemplete.EnemyType_ == Calratec.EnemyType.Strong_Creeps)
         {
             // Creeps whose ID modulo 100 is under 8 take the two-argument download; e.g. ID 207
             // gives 7 and does, ID 208 gives 8 and does not.
@@ -848,11 +848,11 @@ public class CSystemIllustratedUIManager : CBaseWindow
                 isSpecial = false;
             }
         }
-        else if (enemyTemplete.EnemyType_ == Rztz.EnemyType.RandomBoss)
+        else if (enemyTemplete.EnemyType_ == Calratec.EnemyType.RandomBoss)
         {
             CDownLoadResources.Instance().AssetBundleDownload(enemyTemplete.PrefabName_, OnModelInit);
         }
-        else if (enemyTemplete.EnemyType_ == Rztz.EnemyType.TowerBoss)
+        else if (enemyTemplete.EnemyType_ == Calratec.EnemyType.TowerBoss)
         {
             // Tower bosses reuse the tower ID set: IDs outside it fall to the three-argument
             // download below.
@@ -866,7 +866,7 @@ public class CSystemIllustratedUIManager : CBaseWindow
                 CDownLoadResources.Instance().AssetBundleDownload(enemyTemplete.PrefabName_, OnModelInit);
             }
         }
-        else if (enemyTemplete.EnemyType_ == Rztz.EnemyType.EnemyBoss)
+        else if (enemyTemplete.EnemyType_ == Calratec.EnemyType.EnemyBoss)
         {
             // Among enemy bosses only IDs 401 and 406 take the two-argument download.
             if (enemyTemplete.ID_ == 401 || enemyTemplete.ID_ == 406)
@@ -1041,7 +1041,7 @@ public class CSystemIllustratedUIManager : CBaseWindow
                 SelectTower.ChipNumber_ -= SelectTower.NeedChipNum_;
                 SelectTower.IsHave_ = true;               
             }
-            Rztz.CGameData.Instance().GetWriteGameLogMgr().CreateResourceChangeLog(10, string.Empty, "[]", 0, 0, "[]", SelectTower.templeteID + "_" + SelectTower.TowerStar);
+            Calratec.CGameData.Instance().GetWriteGameLogMgr().CreateResourceChangeLog(10, string.Empty, "[]", 0, 0, "[]", SelectTower.templeteID + "_" + SelectTower.TowerStar);
             ISingleton<CGameDataConfig>.Instance().WritePlayerData(CGameData.Instance());
             CGameData.Instance().SaveWriteGameLogData();
             ISingleton<CNetWorkDataManager>.Instance().SendGameLog();
@@ -1101,7 +1101,7 @@ public class CSystemIllustratedUIManager : CBaseWindow
             AdvancedPanel.gameObject.GetComponent<CSystemIllustratedAdvancedManager>().SetAdvancedInfo(SelectTower);
             SelectTower.AddStarLevel(1);
 
-            Rztz.CGameData.Instance().GetWriteGameLogMgr()
+            Calratec.CGameData.Instance().GetWriteGameLogMgr()
                 .CreateEvolutionLog(SelectTower.templeteID, 400 + SelectTower.templeteID, SelectTower.TowerStar);
             List<CSellGoods> sellGoodList = new List<CSellGoods>();
             CSellGoods addGood = new CSellGoods();
@@ -1110,8 +1110,8 @@ public class CSystemIllustratedUIManager : CBaseWindow
             // the amount just spent.
             addGood.item_num = CGlobleConfig.GetHeroDebrisMax(SelectTower.TowerStar);
             sellGoodList.Add(addGood);
-            Rztz.CGameData.Instance().GetWriteGameLogMgr().CreateResourceChangeLog(16, SelectTower.templeteID.ToString(), JsonMapper.ToJson(sellGoodList), 0, 0, "[]", string.Empty);
-            ISingleton<CGameDataConfig>.Instance().WritePlayerData(Rztz.CGameData.Instance());
+            Calratec.CGameData.Instance().GetWriteGameLogMgr().CreateResourceChangeLog(16, SelectTower.templeteID.ToString(), JsonMapper.ToJson(sellGoodList), 0, 0, "[]", string.Empty);
+            ISingleton<CGameDataConfig>.Instance().WritePlayerData(Calratec.CGameData.Instance());
             CGameData.Instance().SaveWriteGameLogData();
             ISingleton<CNetWorkDataManager>.Instance().SendGameLog();
             IllustratedTowerState state = GetTowerState(SelectTower);
@@ -1140,7 +1140,7 @@ public class CSystemIllustratedUIManager : CBaseWindow
     {
         // On a failed or empty result no model is built, but IsComplete is still set at the end so
         // the screen stays usable.
-        if (obj.AssetBundleObj != null && result == EDownLoadResult.SUCC)
+        if (obj.AssetBundleObj != null && result == EDownLoadResult.EN_SUCCESS)
         {
             if (ISingleton<CSystemIllustratedDataManager>.Instance().Kind == IllustratedKind.Tower)
             {

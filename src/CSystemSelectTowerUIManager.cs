@@ -169,7 +169,7 @@ public class CSystemSelectTowerUIManager : CBaseWindow
 
     void CompleteCallBack(SAssetResult obj, EDownLoadResult result)
     {
-        if (obj.AssetBundleObj != null && result == EDownLoadResult.EN_DOWNLOAD_SUCCESS)
+        if (obj.AssetBundleObj != null && result == EDownLoadResult.EN_SUCCESS)
         {
             SmallMap = obj.AssetBundleObj.Load("Texture_SceneMap_Small_" + ISingleton<CSystemSelectTowerDataManager>.Instance().GetSceneNumber() + "_" + ISingleton<CSystemSelectTowerDataManager>.Instance().GetLevelNumber(), typeof(Texture2D)) as Texture2D;
             // Unload(false) keeps the loaded texture alive while freeing the bundle.
@@ -929,7 +929,7 @@ public class CSystemSelectTowerUIManager : CBaseWindow
 
     void OnModelInit(SAssetResult obj, EDownLoadResult result)
     {
-        if (obj.AssetBundleObj != null && result == EDownLoadResult.EN_DOWNLOAD_SUCCESS)
+        if (obj.AssetBundleObj != null && result == EDownLoadResult.EN_SUCCESS)
         {
             // The model is loaded by SkinName_3_ but renamed to PrefabName_, so the comparison in
             // InitTowerInfo keeps working.

@@ -1,4 +1,4 @@
-using Rztz;
+using Calratec;
 
 /// <summary>
 /// Statistics shown in the settings panel, gathered once by InitData; the values are ObscuredInt so

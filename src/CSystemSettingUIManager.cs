@@ -1,5 +1,5 @@
 using UnityEngine;
-using Rztz;
+using Calratec;
 using NtUniSdk.Unity3d;
 
 public class CSystemSettingUIManager : CBaseWindow {

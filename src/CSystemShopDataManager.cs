@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Rztz;
+using Calratec;
 
 /// <summary>
 /// Shop state: lottery draws over the towers the player has data for, and flash-sale timing.

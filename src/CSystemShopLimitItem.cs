@@ -1,7 +1,7 @@
 using UnityEngine;
 using LitJson;
 using System.Collections.Generic;
-using Rztz;
+using Calratec;
 
 public class CSystemShopLimitItem : MonoBehaviour
 {
@@ -15,7 +15,7 @@ public class CSystemShopLimitItem : MonoBehaviour
     public UILabel      Cost;
 
     private FlashSaleTime flashSaleTime_;
-    private Rztz.PropData propData_;
+    private Calratec.PropData propData_;
 
     private int Type_;
 	public bool ispay_ = false;
@@ -104,12 +104,12 @@ public class CSystemShopLimitItem : MonoBehaviour
         CGameData.Instance().GetWriteGameLogMgr().CreateAchievementDetailsLog(3, propData_.Number_);
         CGameData.Instance().GetWriteGameLogMgr().CreateLimitBuyLog(propData_.ID_);
         
-        ISingleton<Rztz.CGameDataConfig>.Instance().WriteCrystalData(Rztz.CGameData.Instance().GetCrystalData());
-        ISingleton<Rztz.CGameDataConfig>.Instance().WritePlayerData(Rztz.CGameData.Instance());
+        ISingleton<Calratec.CGameDataConfig>.Instance().WriteCrystalData(Calratec.CGameData.Instance().GetCrystalData());
+        ISingleton<Calratec.CGameDataConfig>.Instance().WritePlayerData(Calratec.CGameData.Instance());
         
-        Rztz.CGameData.Instance().SaveWriteGameLogData();
+        Calratec.CGameData.Instance().SaveWriteGameLogData();
         ISingleton<CNetWorkDataManager>.Instance().SendGameLog();
-        Rztz.CGameData.Instance().GetPlayerGameShopLog().AddShop(flashSaleTime_.ID * 1000 + propData_.ID_, propData_.Number_);
+        Calratec.CGameData.Instance().GetPlayerGameShopLog().AddShop(flashSaleTime_.ID * 1000 + propData_.ID_, propData_.Number_);
 
         CSimpleDialog dialog = ISingleton<CDialogManager>.Instance().CreateNormalDialog(ISingleton<CUIWindowManager>.Instance().uiRoot_.transform, EDialogType.EN_DIALOG_TYPE_TIPS);
         dialog.ShowDialog("抢购成功", "提示");
@@ -127,7 +127,7 @@ public class CSystemShopLimitItem : MonoBehaviour
         }
     }
 
-    public void InitData(FlashSaleTime fsTime, Rztz.PropData proData)
+    public void InitData(FlashSaleTime fsTime, Calratec.PropData proData)
     {        
         this.flashSaleTime_ = fsTime;
         this.propData_ = proData;
@@ -138,7 +138,7 @@ public class CSystemShopLimitItem : MonoBehaviour
 
     private void UpdateLimitHeadName()
     {
-        Rztz.CGoodsTemplete fsData = ISingleton<CGoodsTempleteConfig>.Instance().GetGoodsTempleteByItemID(propData_.ID_);
+        Calratec.CGoodsTemplete fsData = ISingleton<CGoodsTempleteConfig>.Instance().GetGoodsTempleteByItemID(propData_.ID_);
         if (fsData != null)
         {
             if (propData_.ID_ > 300)
@@ -194,7 +194,7 @@ public class CSystemShopLimitItem : MonoBehaviour
 
     private int CheckBuyNumber()
     {
-        int number = Rztz.CGameData.Instance().GetPlayerGameShopLog().GetShop(flashSaleTime_.ID * 1000 + propData_.ID_);
+        int number = Calratec.CGameData.Instance().GetPlayerGameShopLog().GetShop(flashSaleTime_.ID * 1000 + propData_.ID_);
         if (number == -1)
         {
             return 0;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Rztz;
+using Calratec;
 
 public class CSystemShopPayItem : MonoBehaviour
 {
@@ -12,7 +12,7 @@ public class CSystemShopPayItem : MonoBehaviour
     public UILabel QuotaLabel;
     public UILabel Price;
 
-    private Rztz.CRechargeData RechargeData_;
+    private Calratec.CRechargeData RechargeData_;
     private int AddNumber_;
 
     void OnEnable()
@@ -94,7 +94,7 @@ public class CSystemShopPayItem : MonoBehaviour
         }
     }
 
-    public void InitData(Rztz.CRechargeData rechargeData)
+    public void InitData(Calratec.CRechargeData rechargeData)
     {
         this.RechargeData_ = rechargeData;
 
@@ -132,7 +132,7 @@ public class CSystemShopPayItem : MonoBehaviour
         }
     }
 
-    private void SetShow(Rztz.CRechargeData rechargeData, bool isQuota, bool isSurprise)
+    private void SetShow(Calratec.CRechargeData rechargeData, bool isQuota, bool isSurprise)
     {
         Head.spriteName = "texture_goods_diamond_" + (rechargeData.Index_ - 1);
         Name.text = rechargeData.Name_;

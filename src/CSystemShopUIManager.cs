@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
-using Rztz;
+using Calratec;
 using NtUniSdk.Unity3d;
 
 public class CSystemShopUIManager : CBaseWindow 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Rztz;
+using Calratec;
 
 public class CTowerInfoManager : MonoBehaviour {
 
