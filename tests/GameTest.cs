@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +31,7 @@ public abstract class GameTest : IDisposable
     protected static void Restart()
     {
         Player.Reset();
+        ((System.Collections.IDictionary)typeof(Messenger).GetField("eventTable_", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         foreach (Type type in typeof(CGamePool).Assembly.GetTypes().Where(t => t.BaseType != null && t.BaseType.IsGenericType
             && t.BaseType.GetGenericTypeDefinition() == typeof(ISingleton<>)))
         {
@@ -41,6 +43,21 @@ public abstract class GameTest : IDisposable
     protected static GameObject Spawn(string prefab)
     {
         return (GameObject)UnityEngine.Object.Instantiate(Prefab.Load(prefab, "Spawned"));
+    }
+
+    /// <summary>What a finger does to a widget: NGUI hands these to the object's listener.</summary>
+    protected static void Click(GameObject go) { UIEventListener.Get(go).onClick(go); }
+
+    protected static void Press(GameObject go, bool pressed) { UIEventListener.Get(go).onPress(go, pressed); }
+
+    protected static void Drag(GameObject go, Vector2 delta) { UIEventListener.Get(go).onDrag(go, delta); }
+
+    /// <summary>Opens a window through the window manager and runs its first frame.</summary>
+    protected static T OpenWindow<T>(EUIWindowID id, EUIWindowType type = EUIWindowType.EN_UI_Other) where T : Component
+    {
+        CUIWindowManager.Instance().AddShowWindow(type, id);
+        Player.Frame();
+        return CUIWindowManager.Instance().uiRoot_.transform.FindChild("Panel/" + id).GetComponent<T>();
     }
 
     public void Dispose()
