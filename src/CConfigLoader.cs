@@ -19,23 +19,32 @@ public class CConfigLoader
     {
         CDownLoadResources.Instance().ResourcesDownload("Data/", name, delegate(Object asset, EDownLoadResult result)
         {
-            if (asset != null && result == EDownLoadResult.EN_SUCCESS && readRow != null)
-            {
-                StreamReader sr = new StreamReader(new MemoryStream(((TextAsset)asset).bytes), Encoding.UTF8);
-                // Skips the header row.
-                sr.ReadLine();
-                string buffer;
-                while ((buffer = sr.ReadLine()) != null)
-                {
-                    if (buffer.Trim().Length > 0)
-                    {
-                        readRow(new CConfigLoader { cells_ = buffer.Split('\t') });
-                    }
-                }
-            }
+            ReadRows(asset, result, readRow);
             Logger.i(name);
             Messenger.Broadcast<object>(ESystemEventType.EN_CONFIG_COMPLETE, config);
         });
+    }
+
+    /// <summary>
+    /// Hands each row after the header to readRow; nothing when the load failed.
+    /// </summary>
+    public static void ReadRows(Object asset, EDownLoadResult result, RowCallBack readRow)
+    {
+        if (asset == null || result != EDownLoadResult.EN_SUCCESS || readRow == null)
+        {
+            return;
+        }
+        StreamReader sr = new StreamReader(new MemoryStream(((TextAsset)asset).bytes), Encoding.UTF8);
+        // Skips the header row.
+        sr.ReadLine();
+        string buffer;
+        while ((buffer = sr.ReadLine()) != null)
+        {
+            if (buffer.Trim().Length > 0)
+            {
+                readRow(new CConfigLoader { cells_ = buffer.Split('\t') });
+            }
+        }
     }
 
     /// <summary>

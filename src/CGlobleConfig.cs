@@ -20,6 +20,16 @@ public static class CGlobleConfig
     public static int ShopPanelIndex;           //the shop tab to open
     public static int NetWorkType = 1;          //1 Wi-Fi, 0 mobile data, other values no network
 
+    private static int[] HeroDebrisMax_ = { 10, 20, 40, 80, 160 };
+
+    /// <summary>
+    /// Shards a hero of that star needs for the next star (stars 1 to 5).
+    /// </summary>
+    public static int GetHeroDebrisMax(int star)
+    {
+        return HeroDebrisMax_[System.Math.Clamp(star, 1, 5) - 1];
+    }
+
     /// <summary>
     /// Press feedback of a button: larger while pressed.
     /// </summary>

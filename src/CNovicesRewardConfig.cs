@@ -1,11 +1,25 @@
+using System.Collections.Generic;
+
 /// <summary>
-/// The newcomer reward table.
-/// Nothing reads its rows, so none are parsed: it only keeps its place in the start-up chain.
+/// The newcomer's goods, which a new player starts with.
 /// </summary>
 public class CNovicesRewardConfig : ISingleton<CNovicesRewardConfig>
 {
+    List<CGoodsData> RewardList_ = new List<CGoodsData>();
+
     public void LoadResource()
     {
-        CConfigLoader.Load(this, "NovicesReward_config", null);
+        RewardList_.Clear();
+        CConfigLoader.Load(this, "NovicesReward_config", ReadRow);
+    }
+
+    void ReadRow(CConfigLoader row)
+    {
+        RewardList_.Add(new CGoodsData { ID = row.NextInt(), Number = row.NextInt() });
+    }
+
+    public List<CGoodsData> GetRewardList()
+    {
+        return RewardList_;
     }
 }

@@ -28,6 +28,8 @@ public class CSystemUpdateDataManager : ISingleton<CSystemUpdateDataManager>
         VesionCount = -1;
         //获取配置里的版本数据
         Data = new CGameVesionData();
+        VesionData = CGameDataConfig.Instance().ReadGameVesionData();
+        DownloadNewVesionData();
     }
 
     /// <summary>
@@ -67,9 +69,9 @@ public class CSystemUpdateDataManager : ISingleton<CSystemUpdateDataManager>
                     if (VesionData.vesion.Equals(Data.VesionInfoList[i].vesion))
                     {
                         // With duplicate versions in the list, the last match wins.
-                        VesionCount = i;
+                        VesionCount = i + 1;
                         b = true;
-                        if (Data.VesionInfoList[i].IsAllDownload)
+                        if (Data.VesionInfoList[i + 1].IsAllDownload)
                         {
                             IsAllDownLoad = true;
                         }

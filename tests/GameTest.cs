@@ -31,12 +31,24 @@ public abstract class GameTest : IDisposable
     protected static void Restart()
     {
         Player.Reset();
+        Calratec.CGameData.SetInstance(null);
         ((System.Collections.IDictionary)typeof(Messenger).GetField("eventTable_", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         foreach (Type type in typeof(CGamePool).Assembly.GetTypes().Where(t => t.BaseType != null && t.BaseType.IsGenericType
             && t.BaseType.GetGenericTypeDefinition() == typeof(ISingleton<>)))
         {
             type.BaseType.GetMethod("Destroy").Invoke(null, null);
         }
+    }
+
+    /// <summary>Runs the start-up chain: the data tables, then the window manager.</summary>
+    protected static void LoadTables() { new CGameInit().Init(); }
+
+    /// <summary>Loads the tables and the saved player (a new one when nothing is saved).</summary>
+    protected static Calratec.CGameData LoadPlayer()
+    {
+        LoadTables();
+        Calratec.CGameData.SetInstance(Calratec.CGameDataConfig.Instance().ReadPlayerData());
+        return Calratec.CGameData.Instance();
     }
 
     /// <summary>Builds a scene object from prefab text, as a loaded scene or Instantiate would.</summary>
@@ -57,7 +69,8 @@ public abstract class GameTest : IDisposable
     {
         CUIWindowManager.Instance().AddShowWindow(type, id);
         Player.Frame();
-        return CUIWindowManager.Instance().uiRoot_.transform.FindChild("Panel/" + id).GetComponent<T>();
+        Transform window = CUIWindowManager.Instance().uiRoot_.transform.FindChild("Panel/" + id);
+        return window == null ? null : window.GetComponent<T>();
     }
 
     public void Dispose()

@@ -47,6 +47,16 @@ namespace UnityEngine
             Player.ChangeHierarchy(this, () => activeSelf_ = value);
         }
 
+        /// <summary>An active object of the scene with that name, or null.</summary>
+        public static GameObject Find(string name)
+        {
+            foreach (GameObject go in Player.SceneObjects())
+            {
+                if (go.name == name && go.activeInHierarchy && !go.destroyed_) return go;
+            }
+            return null;
+        }
+
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
         public Component AddComponent(Type type)

@@ -1,0 +1,7 @@
+/// <summary>
+/// The player's account on this device.
+/// </summary>
+public class CPlayerDeviceData
+{
+    public long UseID;
+}
