@@ -44,8 +44,12 @@ namespace Calratec
             instance_ = data;
         }
 
+        /// <summary>
+        /// Unloads the player; the logs it wrote are kept in the save.
+        /// </summary>
         public void Destroy()
         {
+            SaveWriteGameLogData();
             if (instance_ == this)
             {
                 instance_ = null;

@@ -89,6 +89,14 @@ namespace Calratec
         }
 
         /// <summary>
+        /// Forgets the saved logs once they are sent.
+        /// </summary>
+        public void ClearGameLogData()
+        {
+            Write(GAMELOG_KEY, new List<CGameLog>());
+        }
+
+        /// <summary>
         /// The last sign-in; a UserID of 0 when nobody signed in yet.
         /// </summary>
         public CLastLoginData ReadLastLoginData()

@@ -1,9 +1,9 @@
 /// <summary>
-/// One game-log record: its kind, its arguments and when it was written.
+/// One game-log record: the server's log command, its arguments and when it was written.
 /// </summary>
 public class CGameLog
 {
-    public string Type;
+    public ENetWorkCommand Command;
     public string Data;
     public string Time;
 }

@@ -2,16 +2,16 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Writes the game logs: each Create...Log appends one record of its arguments and the time,
-/// until SaveWriteGameLogData takes them into the save.
+/// Writes the game logs: each Create...Log appends one record, under the server's log command,
+/// of its arguments and the time, until SaveWriteGameLogData takes them into the save.
 /// </summary>
 public class CWriteGameLogMgr
 {
     private List<CGameLog> LogList_ = new List<CGameLog>();
 
-    private void AddLog(string type, params object[] args)
+    private void AddLog(ENetWorkCommand command, params object[] args)
     {
-        LogList_.Add(new CGameLog { Type = type, Data = string.Join("|", args), Time = DateTime.Now.ToString() });
+        LogList_.Add(new CGameLog { Command = command, Data = string.Join("|", args), Time = DateTime.Now.ToString() });
     }
 
     public List<CGameLog> TakeLogs()
@@ -23,41 +23,41 @@ public class CWriteGameLogMgr
 
     public void CreateLogOutRoleLog()
     {
-        AddLog("LogOutRole");
+        AddLog(ENetWorkCommand.EN_NW_LOG_USER_LOGOUT);
     }
 
     public void CreateDrawCardLog(int kind)
     {
-        AddLog("DrawCard", kind);
+        AddLog(ENetWorkCommand.EN_NW_LOG_CARD, kind);
     }
 
     public void CreateYuanBaoUseLog(string reason, int payNumber, int freeNumber)
     {
-        AddLog("YuanBaoUse", reason, payNumber, freeNumber);
+        AddLog(ENetWorkCommand.EN_NW_LOG_USE_YUANBAO, reason, payNumber, freeNumber);
     }
 
     public void CreateResourceChangeLog(int reason, string param, string costJson, int costNumber, int gainNumber, string gainJson, string remark)
     {
-        AddLog("ResourceChange", reason, param, costJson, costNumber, gainNumber, gainJson, remark);
+        AddLog(ENetWorkCommand.EN_NW_LOG_RESOURCE_CHANGE, reason, param, costJson, costNumber, gainNumber, gainJson, remark);
     }
 
     public void CreateAchievementDetailsLog(int kind, int number)
     {
-        AddLog("AchievementDetails", kind, number);
+        AddLog(ENetWorkCommand.EN_NW_LOG_GET_ACHIEVEMENT_DETAIL, kind, number);
     }
 
     public void CreateLimitBuyLog(int id)
     {
-        AddLog("LimitBuy", id);
+        AddLog(ENetWorkCommand.EN_NW_LOG_LIMIT_BUY, id);
     }
 
     public void CreatePrepaidLog(int diamond, int price, string param, int orderStatus, string orderDesc, string channel, string orderId)
     {
-        AddLog("Prepaid", diamond, price, param, orderStatus, orderDesc, channel, orderId);
+        AddLog(ENetWorkCommand.EN_NW_LOG_PREPAID_LOG, diamond, price, param, orderStatus, orderDesc, channel, orderId);
     }
 
     public void CreateEvolutionLog(int towerId, int chipId, int star)
     {
-        AddLog("Evolution", towerId, chipId, star);
+        AddLog(ENetWorkCommand.EN_NW_LOG_EVOLUTION, towerId, chipId, star);
     }
 }

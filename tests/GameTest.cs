@@ -32,6 +32,7 @@ public abstract class GameTest : IDisposable
     {
         Player.Reset();
         Calratec.CGameData.SetInstance(null);
+        typeof(CNetWorkManager).GetField("instance_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         ((System.Collections.IDictionary)typeof(Messenger).GetField("eventTable_", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         foreach (Type type in typeof(CGamePool).Assembly.GetTypes().Where(t => t.BaseType != null && t.BaseType.IsGenericType
             && t.BaseType.GetGenericTypeDefinition() == typeof(ISingleton<>)))

@@ -96,9 +96,14 @@ namespace NtUniSdk.Unity3d
 
         static void Callback(string method, object value)
         {
+            if (pump_ == null)
+            {
+                // A new scene: what the old one left undelivered is gone with it.
+                callbacks_.Clear();
+                pump_ = new GameObject("SdkU3d");
+                pump_.AddComponent<SdkCallbackPump>();
+            }
             callbacks_.Add(new KeyValuePair<string, object>(method, value));
-            if (pump_ == null) pump_ = new GameObject("SdkU3d");
-            if (pump_.GetComponent<SdkCallbackPump>() == null) pump_.AddComponent<SdkCallbackPump>();
         }
 
         internal static void Deliver()

@@ -17,6 +17,8 @@ namespace UnityEngine
         static List<Coroutine> coroutines_ = new List<Coroutine>();
         static List<Invocation> invocations_ = new List<Invocation>();
         static Dictionary<string, MethodInfo> methods_ = new Dictionary<string, MethodInfo>();
+        /// <summary>Times within this of each other count as equal, so that frames of 1/30 s add up to whole seconds.</summary>
+        internal const float Epsilon = 1e-4f;
 
         class Invocation
         {
@@ -42,7 +44,7 @@ namespace UnityEngine
             foreach (Behaviour b in LiveBehaviours()) Send(b, "Update");
             foreach (Invocation call in invocations_.ToArray())
             {
-                while (call.owner != null && Time.time >= call.next)
+                while (call.owner != null && Time.time >= call.next - Epsilon)
                 {
                     call.next += call.rate;
                     Send(call.owner, call.method);
@@ -62,7 +64,8 @@ namespace UnityEngine
         /// <summary>Runs frames until the given number of real seconds has passed.</summary>
         public static void Run(float seconds, float step = 1f / 30f)
         {
-            for (float t = 0f; t < seconds - 1e-4f; t += step) Frame(step);
+            int frames = (int)Math.Round(seconds / step);
+            for (int i = 0; i < frames; i++) Frame(step);
         }
 
         /// <summary>What loading a new scene does: every object not kept by DontDestroyOnLoad is destroyed.</summary>
@@ -286,7 +289,7 @@ namespace UnityEngine
                 return false;
             }
             object current = routine_.Current;
-            if (current is WaitForSeconds) return Time.time >= resumeAt_;
+            if (current is WaitForSeconds) return Time.time >= resumeAt_ - Player.Epsilon;
             if (current is Coroutine) return ((Coroutine)current).done_;
             return true;
         }

@@ -1,0 +1,9 @@
+using ProtoBuf;
+
+namespace pb_message
+{
+    [ProtoContract]
+    public class RecordMsg
+    {
+    }
+}
