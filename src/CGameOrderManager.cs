@@ -92,8 +92,11 @@ public class CGameOrderManager:ISingleton<CGameOrderManager>
                     SendOrderReq(pid);
                 }
             }
-            sms_order_channel = sellelio_channel_id;
-            order_channel_id = sms_order_channel;
+            if (!CGlobleConfig.IsLoginNetEase)
+            {
+                sms_order_channel = sellelio_channel_id;
+                order_channel_id = sms_order_channel;
+            }
         }
         else
         {

@@ -26,8 +26,25 @@ public class CNetWorkDataManager : ISingleton<CNetWorkDataManager>
         }
     }
 
+    /// <summary>
+    /// Asks the server for an order id for the product; the reply hands it to CGameOrderManager.
+    /// </summary>
+    public void GetPayOrderId(string pid)
+    {
+        CNetWorkManager.GetInstance().Send(ENetWorkCommand.EN_NW_PLAYER_PAY_INIT, new pb_message.PayInitMsg { pid = pid });
+    }
+
     public void OnCommand(ICommand command)
     {
         Debug.Log("received " + command.Name);
+        if (command.Name == ENetWorkCommand.EN_NW_PLAYER_PAY_INIT.ToString())
+        {
+            pb_message.PayInitMsg reply = (pb_message.PayInitMsg)command.Data;
+            CGameOrderManager manager = ISingleton<CGameOrderManager>.Instance();
+            manager.msg_order_status = reply.status;
+            manager.msg_order_id = reply.orderid;
+            manager.msg_order_msg = reply.msg;
+            manager.Order();
+        }
     }
 }

@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Receives the SDK's callbacks on the object that CSdkManager names ("RObj"): after the SDK's
-/// init it signs in, and on sign-in it loads the player and keeps the login.
+/// init it signs in, on sign-in it loads the player and keeps the login, and a paid order is
+/// announced to the game.
 /// </summary>
 public class CSdkCallBack : MonoBehaviour
 {
@@ -29,5 +30,14 @@ public class CSdkCallBack : MonoBehaviour
     {
         CGlobleConfig.IsLoginSuccess = false;
         Debug.Log("signed out");
+    }
+
+    void OnOrderCheck(NtOrderInfo order)
+    {
+        Debug.Log("order " + order.orderId + " of " + order.productId + ": " + order.orderStatus);
+        if (order.orderStatus == OrderStatus.OS_SDK_CHECK_OK)
+        {
+            Messenger.Broadcast<NtOrderInfo>(ESystemEventType.EN_ORDER_SUCCE, order);
+        }
     }
 }

@@ -34,9 +34,9 @@ public class CSystemShopDataManager : ISingleton<CSystemShopDataManager> {
 	
 	public	void		InitData()
 	{	
-		// AllTowerWeights_ is only added to, so InitData is meant to run once per instance; each
-		// tower weighs 240 divided by its needed chips, e.g. 60 chips gives 4, and zero chips
-		// would divide by zero.
+		// The sum starts from zero on every opening; each tower weighs 240 divided by its needed
+		// chips, e.g. 60 chips gives 4, and zero chips would divide by zero.
+		AllTowerWeights_ = 0;
 		UpdateTowerList ();
 		LotteryData = CLotteryConfig.Instance ().GetLotteryByItemID (1);
 		for (int index = 0; index < DebrisList.Count; index++) {
@@ -217,7 +217,7 @@ public class CSystemShopDataManager : ISingleton<CSystemShopDataManager> {
 	
 	/// <summary>
 	/// Returns the first sale in table order that is running now or has not started yet; ended
-	/// sales are skipped, and None is returned when none remain.
+	/// sales are skipped, and UnSellEnd is returned when none remain.
 	/// </summary>
 	public	FlashSaleTime GetFlashSaleData()
 	{
@@ -244,7 +244,7 @@ public class CSystemShopDataManager : ISingleton<CSystemShopDataManager> {
 		}
 		
 		FlashSaleTime noSaleDateTime = new FlashSaleTime ();
-		noSaleDateTime.Type = ShopFlashSaleType.None;
+		noSaleDateTime.Type = ShopFlashSaleType.UnSellEnd;
 		return noSaleDateTime;
 	}
 	

@@ -12,6 +12,7 @@ public static class Program
         GameObject main = new GameObject("GameMain");
         main.AddComponent<CGameMain>();
         main.AddComponent<CSdkManager>();
+        main.AddComponent<CGameOrderCallBackManager>();
         main.AddComponent<BundleManager>();
         new GameObject("RObj").AddComponent<CSdkCallBack>();
     }

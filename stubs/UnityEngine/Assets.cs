@@ -97,12 +97,26 @@ namespace UnityEngine
         public byte[] data { get { return Encoding.UTF8.GetBytes(fields_.ToString()); } }
     }
 
-    /// <summary>A bundle whose main asset is the object its prefab file describes.</summary>
+    /// <summary>A bundle whose main asset is the object its prefab file describes; a texture asked
+    /// for by the main asset's name is a blank texture of that name.</summary>
     public class AssetBundle : Object
     {
         public Object mainAsset { get; private set; }
 
         internal AssetBundle(Object mainAsset) { this.mainAsset = mainAsset; }
+
+        public Object Load(string name, Type type)
+        {
+            if (destroyed_ || mainAsset.name != name) return null;
+            return typeof(Texture).IsAssignableFrom(type) ? new Texture { name = name } : mainAsset;
+        }
+
+        /// <summary>Frees the bundle; with unloadAllLoadedObjects false the assets taken from it stay.</summary>
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            destroyed_ = true;
+            if (unloadAllLoadedObjects) Player.DestroyNow(mainAsset);
+        }
     }
 
     /// <summary>Keys and values kept in PlayerPrefs.json under Application.persistentDataPath, written at every change.</summary>

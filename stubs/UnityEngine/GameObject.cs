@@ -121,6 +121,12 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Nothing is drawn, so a particle system only keeps its settings.</summary>
+    public class ParticleSystem : Component
+    {
+        public float startDelay;
+    }
+
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;

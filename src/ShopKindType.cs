@@ -1,0 +1,9 @@
+/// <summary>
+/// The shop's tabs, as the index that CSystemShopDataManager.EnterShop takes.
+/// </summary>
+public static class ShopKindType
+{
+    public const int Shop_Food = 0;
+    public const int Shop_Limit = 1;
+    public const int Shop_Ingot = 2;
+}
