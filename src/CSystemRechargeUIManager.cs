@@ -61,6 +61,7 @@ public class CSystemRechargeUIManager : CBaseWindow
             }
 
             ISingleton<CAudioManager>.Instance().PlayAudio("button");
+            CGameData.Instance().GetPlayerGameShopLog().IsReceiveRecharge = true;
             CTowerData tdata = CGameData.Instance().GetTowerData(19);
 
             LotteryTower lt = default(LotteryTower);

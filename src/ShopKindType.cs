@@ -3,7 +3,5 @@
 /// </summary>
 public static class ShopKindType
 {
-    public const int Shop_Food = 0;
-    public const int Shop_Limit = 1;
     public const int Shop_Ingot = 2;
 }
