@@ -32,6 +32,10 @@ public abstract class GameTest : IDisposable
     {
         Player.Reset();
         Calratec.CGameData.SetInstance(null);
+        NtUniSdk.Unity3d.SdkU3d.SetPaid(false);
+        NtUniSdk.Unity3d.SdkU3d.SimChannel = "mm_10086";
+        CGlobleConfig.IsLoginSuccess = CGlobleConfig.IsLoginNetEase = CGlobleConfig.IsLoginZenvaLor = CGlobleConfig.isStartGame_ = false;
+        Time.timeScale = 1f;
         typeof(CNetWorkManager).GetField("instance_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         ((System.Collections.IDictionary)typeof(Messenger).GetField("eventTable_", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         foreach (Type type in typeof(CGamePool).Assembly.GetTypes().Where(t => t.BaseType != null && t.BaseType.IsGenericType
