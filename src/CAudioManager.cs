@@ -8,6 +8,7 @@ public class CAudioManager : ISingleton<CAudioManager>
     public bool IsOpenBackground_ = true;
     public string EffectName_;
     public string BackgroundName_;
+    public bool IsPauseBackground_;
 
     /// <summary>
     /// Plays a sound effect, unless effects are off.
@@ -23,6 +24,12 @@ public class CAudioManager : ISingleton<CAudioManager>
     public void PlayBackgroundAudio(string name)
     {
         BackgroundName_ = name;
+        IsPauseBackground_ = false;
+    }
+
+    public void SetBackgroundPause()
+    {
+        IsPauseBackground_ = true;
     }
 
     public void SetEffectOnOrOff(bool isOpen)

@@ -53,8 +53,8 @@ public class PlayerDataTests : GameTest
         CGameDataConfig.Instance().WritePlayerData(player);
 
         CSystemSettingUIManager setting = OpenWindow<CSystemSettingUIManager>(EUIWindowID.EN_UIWID_SETTING_PANEL);
-        Assert.Equal("5/10", setting.SceneCup.text);
-        Assert.Equal("2/10", setting.TaskCup.text);
+        Assert.Equal("5/13", setting.SceneCup.text);
+        Assert.Equal("2/13", setting.TaskCup.text);
         Assert.Equal("900", setting.AllGold.text);
         Assert.Equal("40", setting.KillEnemy.text);
         Assert.Equal("6", setting.DestroyNature.text);
@@ -85,7 +85,7 @@ public class PlayerDataTests : GameTest
         setting = OpenWindow<CSystemSettingUIManager>(EUIWindowID.EN_UIWID_SETTING_PANEL);
         Assert.Equal(-53f, setting.MusicButton.transform.localPosition.x);
         Assert.Equal(53f, setting.SoundButton.transform.localPosition.x);
-        Assert.Equal("5/10", setting.SceneCup.text);
+        Assert.Equal("5/13", setting.SceneCup.text);
 
         SdkU3d.ntLogin();
         Click(setting.Accounts);

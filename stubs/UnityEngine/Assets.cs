@@ -19,6 +19,8 @@ namespace UnityEngine
 
     public class Texture : Object { }
 
+    public class Texture2D : Texture { }
+
     public static class Resources
     {
         static Dictionary<string, Object> loaded_ = new Dictionary<string, Object>();
@@ -108,7 +110,10 @@ namespace UnityEngine
         public Object Load(string name, Type type)
         {
             if (destroyed_ || mainAsset.name != name) return null;
-            return typeof(Texture).IsAssignableFrom(type) ? new Texture { name = name } : mainAsset;
+            if (!typeof(Texture).IsAssignableFrom(type)) return mainAsset;
+            Object texture = (Object)Activator.CreateInstance(type);
+            texture.name = name;
+            return texture;
         }
 
         /// <summary>Frees the bundle; with unloadAllLoadedObjects false the assets taken from it stay.</summary>

@@ -19,12 +19,15 @@ namespace UnityEngine
             set
             {
                 if (parent_ == value) return;
+                // As in Unity, the object keeps its place in the world.
+                Vector3 world = position;
                 Player.ChangeHierarchy(gameObject, () =>
                 {
                     if (parent_ != null) parent_.children_.Remove(this);
                     parent_ = value;
                     if (value != null) value.children_.Add(this);
                 });
+                position = world;
             }
         }
 
