@@ -3,7 +3,7 @@ using Calratec;
 using UnityEngine;
 
 /// <summary>
-/// The battle: its level and heroes. The battle itself is not part of these scripts; StartGame
+/// The battle: its level, heroes and result. The battle itself is not part of these scripts; StartGame
 /// and EndGame keep its state.
 /// </summary>
 public class CGameSceneControl : ISingleton<CGameSceneControl>
@@ -11,6 +11,9 @@ public class CGameSceneControl : ISingleton<CGameSceneControl>
     public CSceneData SceneData_;
     public List<int> SelectTowerList_ = new List<int>();
     public List<int> RandomTowerList_ = new List<int>();
+    //the result that the battle leaves for the settle windows
+    public EMedalType BattleWinType_;
+    public CBattleData BattleData = new CBattleData();
 
     public void StartGame()
     {

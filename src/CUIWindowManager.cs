@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,8 +10,9 @@ public class CUIWindowManager : ISingleton<CUIWindowManager>
 {
     public GameObject uiRoot_;
     public Dictionary<string, GameObject> GuideObjTable_ = new Dictionary<string, GameObject>();
-    public int DownLoadCount_;
+    int DownLoadCount_;
     Dictionary<EUIWindowID, CBaseWindow> WindowTable_ = new Dictionary<EUIWindowID, CBaseWindow>();
+    List<KeyValuePair<EUIWindowID, int>> WaitWindowList_ = new List<KeyValuePair<EUIWindowID, int>>();
 
     public CUIWindowManager()
     {
@@ -22,9 +24,22 @@ public class CUIWindowManager : ISingleton<CUIWindowManager>
     }
 
     /// <summary>
-    /// Shows the window, loading it from Resources/UI/&lt;id&gt; the first time; depth is its panel's depth.
+    /// Shows the window, or, while UI resources are loading, once they are loaded.
     /// </summary>
     public void AddShowWindow(EUIWindowType type, EUIWindowID id, int depth = 0)
+    {
+        if (DownLoadCount_ > 0)
+        {
+            WaitWindowList_.Add(new KeyValuePair<EUIWindowID, int>(id, depth));
+            return;
+        }
+        ShowWindow(id, depth);
+    }
+
+    /// <summary>
+    /// Shows the window, loading it from Resources/UI/&lt;id&gt; the first time; depth is its panel's depth.
+    /// </summary>
+    void ShowWindow(EUIWindowID id, int depth)
     {
         CBaseWindow window;
         if (WindowTable_.TryGetValue(id, out window) && window != null)
@@ -87,7 +102,8 @@ public class CUIWindowManager : ISingleton<CUIWindowManager>
     }
 
     /// <summary>
-    /// Records how many resource packs the next part of the game loads.
+    /// Starts loading the UI resources of the next part of the game: count packs, each loaded by
+    /// DownloadUIResource. Windows asked for meanwhile show once all are loaded.
     /// </summary>
     public void DownLoadResources(int count)
     {
@@ -95,18 +111,30 @@ public class CUIWindowManager : ISingleton<CUIWindowManager>
     }
 
     /// <summary>
-    /// Loads the UI of a part of the game; one pack of the count is done, and the window is shown
-    /// when isShow is set. Resources load at once here, so isAsync changes nothing.
+    /// Loads one pack, the UI of a part of the game; it is ready on the next frame, and its window
+    /// is shown then when isShow is set. Resources are local here, so isAsync changes nothing.
     /// </summary>
     public void DownloadUIResource(EUIWindowType type, EUIWindowID id, bool isShow, bool isAsync)
     {
-        if (DownLoadCount_ > 0)
-        {
-            DownLoadCount_--;
-        }
+        uiRoot_.transform.FindChild("Panel").GetComponent<UIPanel>().StartCoroutine(LoadUIResource(id, isShow));
+    }
+
+    IEnumerator LoadUIResource(EUIWindowID id, bool isShow)
+    {
+        yield return null;
         if (isShow)
         {
-            AddShowWindow(type, id);
+            ShowWindow(id, 0);
+        }
+        DownLoadCount_--;
+        if (DownLoadCount_ <= 0)
+        {
+            DownLoadCount_ = 0;
+            foreach (KeyValuePair<EUIWindowID, int> wait in WaitWindowList_)
+            {
+                ShowWindow(wait.Key, wait.Value);
+            }
+            WaitWindowList_.Clear();
         }
     }
 
