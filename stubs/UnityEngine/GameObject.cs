@@ -127,6 +127,14 @@ namespace UnityEngine
         public float startDelay;
     }
 
+    /// <summary>Nothing collides here; the collider keeps its shape.</summary>
+    public class CapsuleCollider : Component
+    {
+        public float radius;
+        public float height;
+        public int direction;
+    }
+
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;

@@ -1,0 +1,8 @@
+/// <summary>
+/// The handbook's tabs.
+/// </summary>
+public enum IllustratedKind
+{
+    Tower,
+    Enemy,
+}
