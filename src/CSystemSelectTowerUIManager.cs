@@ -606,6 +606,7 @@ public class CSystemSelectTowerUIManager : CBaseWindow
     {
         if (index == 1)
         {
+            Calratec.CGameData.Instance().UserLife(1);
             ScrollLifeObj();
         }
     }
@@ -835,8 +836,8 @@ public class CSystemSelectTowerUIManager : CBaseWindow
                 }
             }
 
-            // With stamina left but fewer heroes than MaxTower, confirming the dialog starts
-            // anyway. With a full team, one stamina is spent at once.
+            // With stamina left but fewer heroes than MaxTower, confirming the dialog spends one
+            // stamina and starts anyway. With a full team, it is spent at once.
             if (Calratec.CGameData.Instance().LifeNum > 0)
             {
                 if (ISingleton<CSystemSelectTowerDataManager>.Instance().GetSelectTowerNum() < SceneData_.MaxTower)
@@ -1047,6 +1048,9 @@ public class CSystemSelectTowerUIManager : CBaseWindow
 
     void GetRecommendTower(List<int> RecommendTower)
     {
+        // The required heroes take slots too, so nothing is recommended once the team is full.
+        if (ISingleton<CSystemSelectTowerDataManager>.Instance().isSelectedOver())
+            return;
         List<int> Tower = Calratec.CGameData.Instance().GetHaveTowerList();
         List<int> TempTower = new List<int>();
         // Only owned heroes are kept. A hero listed twice gets twice the chance. If none are
