@@ -3,7 +3,8 @@
 // word "inactive" makes the object start inactive; a last path part "Name[3]" makes three objects
 // Name[0], Name[1], Name[2] for an array field called Name. After building, every null public field
 // of type GameObject, Component, or an array or List of those, in the game's components is filled
-// with the object of that name, or else with a blank child of that name carrying the field's type.
+// with the object of that name below the component, or else with a blank child of that name
+// carrying the field's type.
 // Clone copies a hierarchy as Instantiate does and re-points references inside it to the copies.
 using System;
 using System.Collections;
@@ -117,7 +118,7 @@ namespace UnityEngine
 
         static Object Reference(GameObject root, Component c, string name, Type type, int depth)
         {
-            GameObject found = Find(c.gameObject, name) ?? Find(root, name);
+            GameObject found = Find(c.gameObject, name);
             bool made = found == null;
             if (made)
             {
@@ -131,7 +132,7 @@ namespace UnityEngine
         {
             List<Object> items = new List<Object>();
             GameObject found;
-            while ((found = Find(c.gameObject, name + "[" + items.Count + "]") ?? Find(root, name + "[" + items.Count + "]")) != null)
+            while ((found = Find(c.gameObject, name + "[" + items.Count + "]")) != null)
             {
                 items.Add(As(root, found, type, false, depth));
             }
