@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// A dialog with a text, a title and no, one or two buttons. A press hands the button's index to
 /// delegate_: 0 for the single button or for cancel, 1 for confirm; with no buttons a tap on the
-/// dialog counts as 0.
+/// dialog counts as 0. A press closes the dialog: destroyed after DestoryOnClick(true), else hidden.
 /// </summary>
 public class CSimpleDialog : MonoBehaviour
 {
@@ -60,6 +60,10 @@ public class CSimpleDialog : MonoBehaviour
         if (IsDestoryOnClick_)
         {
             Destroy(gameObject);
+        }
+        else
+        {
+            gameObject.SetActive(false);
         }
     }
 }
