@@ -9,13 +9,23 @@ public class CSceneResourceDataManager : ISingleton<CSceneResourceDataManager>
     private Dictionary<string, Object> AssetTable_ = new Dictionary<string, Object>();
 
     /// <summary>
-    /// The asset of that name, loaded from its bundle the first time.
+    /// The asset of that name, loaded from its bundle the first time. An enemy's skin is in the
+    /// bundle named by its prefab (enemy 302 wears Tower_1_3 from Tower_1); any other asset is in
+    /// the bundle of its own name.
     /// </summary>
     public Object GetAssetBundleObj(string name)
     {
         if (!AssetTable_.ContainsKey(name))
         {
-            CDownLoadResources.Instance().AssetBundleDownload(name, delegate(SAssetResult result, EDownLoadResult state)
+            string bundle = name;
+            foreach (CEnemyTemplete enemy in CEnemyTempleteConfig.Instance().GetEnemyTempleteList())
+            {
+                if (enemy.SkinName_ == name)
+                {
+                    bundle = enemy.PrefabName_;
+                }
+            }
+            CDownLoadResources.Instance().AssetBundleDownload(bundle, delegate(SAssetResult result, EDownLoadResult state)
             {
                 if (state == EDownLoadResult.EN_SUCCESS)
                 {

@@ -57,8 +57,13 @@ namespace UnityEngine
             }
             coroutines_.RemoveAll(c => c.done_);
             Input.EndFrame();
-            foreach (Object obj in pendingDestroy_.ToArray()) DestroyNow(obj);
-            pendingDestroy_.Clear();
+            // Objects destroyed from OnDisable/OnDestroy of this pass go too, as in Unity.
+            while (pendingDestroy_.Count > 0)
+            {
+                Object[] batch = pendingDestroy_.ToArray();
+                pendingDestroy_.Clear();
+                foreach (Object obj in batch) DestroyNow(obj);
+            }
         }
 
         /// <summary>Runs frames until the given number of real seconds has passed.</summary>

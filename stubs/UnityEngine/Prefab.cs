@@ -4,6 +4,8 @@
 // Name[0], Name[1], Name[2] for an array field called Name. After building, every null public field
 // of type GameObject, Component, or an array or List of those, in the game's components is filled
 // with the object of that name, or else with a blank child of that name carrying the field's type.
+// A blank child belongs to the field it was made for: another component (say the next row of an
+// array) gets a blank child of its own, as each row of a real prefab has its own children.
 // Clone copies a hierarchy as Instantiate does and re-points references inside it to the copies.
 using System;
 using System.Collections;
@@ -16,6 +18,7 @@ namespace UnityEngine
     public static class Prefab
     {
         static Dictionary<string, Type> types_ = new Dictionary<string, Type>();
+        static HashSet<GameObject> blanks_ = new HashSet<GameObject>();
 
         /// <summary>Builds the asset that a prefab file describes; it is not part of the scene until instantiated.</summary>
         public static GameObject Load(string text, string name)
@@ -62,6 +65,7 @@ namespace UnityEngine
             {
                 foreach (Component c in go.components_.ToArray()) Fill(root, c, 0);
             }
+            blanks_.Clear();
             return root;
         }
 
@@ -123,6 +127,7 @@ namespace UnityEngine
             {
                 found = new GameObject(name, true);
                 found.transform.parent = c.transform;
+                blanks_.Add(found);
             }
             return As(root, found, type, made, depth);
         }
@@ -150,7 +155,7 @@ namespace UnityEngine
 
         static GameObject Find(GameObject from, string name)
         {
-            return Player.Subtree(from).Skip(1).FirstOrDefault(o => o.name == name);
+            return Player.Subtree(from).Skip(1).FirstOrDefault(o => o.name == name && !blanks_.Contains(o));
         }
 
         /// <summary>Copies a hierarchy with its components, as Instantiate does.</summary>
