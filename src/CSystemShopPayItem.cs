@@ -74,7 +74,6 @@ public class CSystemShopPayItem : MonoBehaviour
             {
                 CGameData.Instance().GetPlayerGameShopLog().IsRecharge = true;
             }
-            InitData(RechargeData_);
             
             CGameData.Instance().GetWriteGameLogMgr().CreatePrepaidLog(AddNumber_, RechargeData_.Price_, string.Empty, 
 				(int)info.orderStatus, info.orderDesc, info.orderChannel.ToString(), info.orderId.ToString());
@@ -91,6 +90,7 @@ public class CSystemShopPayItem : MonoBehaviour
 				dialog.DestoryOnClick (true);
 	            ISingleton<CNetWorkDataManager>.Instance().SendGameLog();
             }
+            InitData(RechargeData_);
         }
     }
 
