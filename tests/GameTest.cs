@@ -33,6 +33,8 @@ public abstract class GameTest : IDisposable
         Player.Reset();
         Calratec.CGameData.SetInstance(null);
         NtUniSdk.Unity3d.SdkU3d.SetPaid(false);
+        ((System.Collections.IDictionary)typeof(NtUniSdk.Unity3d.SdkU3d).GetField("products_", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        typeof(NtUniSdk.Unity3d.SdkU3d).GetField("hasLogin_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         NtUniSdk.Unity3d.SdkU3d.SimChannel = "mm_10086";
         CGlobleConfig.IsLoginSuccess = CGlobleConfig.IsLoginNetEase = CGlobleConfig.IsLoginZenvaLor = CGlobleConfig.isStartGame_ = false;
         Time.timeScale = 1f;

@@ -1,8 +1,7 @@
 // Stand-in for the NetEase UniSDK (sign-in and billing). Sign-in succeeds as a guest. Callbacks
 // reach the callback module's object one frame later, as the native SDK's messages do. The SIM
 // card's carrier channel is mm_10086; an order check answers that the order is not paid, unless a
-// test has called SetPaid(true). A new run of the game (a new scene) starts it with nothing registered
-// and nobody signed in.
+// test has called SetPaid(true).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -32,7 +31,6 @@ namespace NtUniSdk.Unity3d
         /// <summary>The product registered under that id, or null.</summary>
         public static NtProduct getProduct(string pId)
         {
-            SdkU3d.NewRun();
             NtProduct product;
             return SdkU3d.products_.TryGetValue(pId, out product) ? product : null;
         }
@@ -56,13 +54,11 @@ namespace NtUniSdk.Unity3d
 
         public static void regProduct(string pId, string pName, float pPrice, int eRatio)
         {
-            NewRun();
             products_[pId] = new NtProduct(pId, pName, pPrice, eRatio);
         }
 
         public static void regProduct(string pId, string pName, float pPrice, int eRatio, Dictionary<string, string> sdkPids)
         {
-            NewRun();
             products_[pId] = new NtProduct(pId, pName, pPrice, eRatio, sdkPids);
         }
 
@@ -72,7 +68,6 @@ namespace NtUniSdk.Unity3d
 
         public static void ntLogin()
         {
-            NewRun();
             hasLogin_ = true;
             if (uid_ == null) uid_ = new System.Random().Next(100000, 1000000).ToString();
             Callback(ConstProp.CALLBACKTYPE_OnLoginDone, "0");
@@ -84,10 +79,10 @@ namespace NtUniSdk.Unity3d
             Callback(ConstProp.CALLBACKTYPE_OnLogoutDone, "0");
         }
 
-        public static bool hasLogin() { NewRun(); return hasLogin_; }
+        public static bool hasLogin() { return hasLogin_; }
 
         /// <summary>The signed-in account's properties: its uid (ConstProp.UID).</summary>
-        public static string getPropStr(string key) { NewRun(); return key == ConstProp.UID && hasLogin_ ? uid_ : ConstProp.INVALID_UID; }
+        public static string getPropStr(string key) { return key == ConstProp.UID && hasLogin_ ? uid_ : ConstProp.INVALID_UID; }
 
         public static string getChannelByImsi() { return SimChannel; }
 
@@ -99,25 +94,15 @@ namespace NtUniSdk.Unity3d
             Callback(ConstProp.CALLBACKTYPE_OnOrderCheck, order);
         }
 
-        /// <summary>
-        /// A new scene (a new run of the game) starts the SDK afresh: no products registered, nobody
-        /// signed in, and what the old one left undelivered is gone with it.
-        /// </summary>
-        internal static void NewRun()
+        static void Callback(string method, object value)
         {
             if (pump_ == null)
             {
-                products_.Clear();
-                hasLogin_ = false;
+                // A new scene: what the old one left undelivered is gone with it.
                 callbacks_.Clear();
                 pump_ = new GameObject("SdkU3d");
                 pump_.AddComponent<SdkCallbackPump>();
             }
-        }
-
-        static void Callback(string method, object value)
-        {
-            NewRun();
             callbacks_.Add(new KeyValuePair<string, object>(method, value));
         }
 
