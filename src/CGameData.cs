@@ -57,14 +57,15 @@ namespace Calratec
         }
 
         /// <summary>
-        /// A new player: every hero of the tower table, not owned, then the newcomer's goods.
+        /// A new player: every hero of the tower table at its first star, not owned (composing a hero
+        /// from its shards only marks it owned), then the newcomer's goods.
         /// </summary>
         public static CGameData CreateNewPlayer()
         {
             CGameData data = new CGameData();
             foreach (int id in CTowerTempleteConfig.Instance().GetTowerTempleteId())
             {
-                data.TowerList_.Add(new CTowerData { templeteID = id });
+                data.TowerList_.Add(new CTowerData { templeteID = id, TowerStar = CTowerTempleteConfig.Instance().GetTowerTempleteByItemID(id).InitialStar_ });
             }
             data.ShopLog_.GameStartDateTime = DateTime.Now;
             data.SceneProgress_.InitProgress();
