@@ -308,8 +308,8 @@ public class CSystemIllustratedUIManager : CBaseWindow
         }
         else if (obj == CompoundShow)
         {
-            // Exact comparison with 1: only reached when chips divided by needed equals one, so a
-            // surplus of chips (fill above 1) falls to the "not enough" branch.
+            // Exact comparison with 1: the fill is kept within 0..1, so it is 1 once the chips
+            // cover the need, surplus included.
             if (CompoundProgress.fillAmount == 1f)
             {               
                 // Towers with IDs 1 to 4, 6, 8, 14, 16, 19 and 20 skip the pack prompt; every
