@@ -76,6 +76,12 @@ public abstract class GameTest : IDisposable
     {
         CUIWindowManager.Instance().AddShowWindow(type, id);
         Player.Frame();
+        return Shown<T>(id);
+    }
+
+    /// <summary>The open window of that id, or null.</summary>
+    protected static T Shown<T>(EUIWindowID id) where T : Component
+    {
         Transform window = CUIWindowManager.Instance().uiRoot_.transform.FindChild("Panel/" + id);
         return window == null ? null : window.GetComponent<T>();
     }

@@ -5,12 +5,6 @@ using Xunit;
 
 public class RewardTests : GameTest
 {
-    static T Shown<T>(EUIWindowID id) where T : Component
-    {
-        Transform window = CUIWindowManager.Instance().uiRoot_.transform.FindChild("Panel/" + id);
-        return window == null ? null : window.GetComponent<T>();
-    }
-
     static int Fruit(CGameData player, int id)
     {
         CGoodsData goods = player.GetCrystalData().GoodsList.Find(item => item.ID == id);

@@ -36,11 +36,6 @@ public class SettleTests : GameTest
         Assert.Contains(GameServer.Received, m => m.Command == (int)ENetWorkCommand.EN_NW_LOG_USER_LOGOUT);
     }
 
-    static Transform Shown(EUIWindowID id)
-    {
-        return CUIWindowManager.Instance().uiRoot_.transform.FindChild("Panel/" + id);
-    }
-
     [Fact]
     public void VictoryShowsStarsTasksAndRewardsAndContinueOpensTheNextLevelsSelection()
     {
@@ -85,8 +80,8 @@ public class SettleTests : GameTest
         Player.Frame();
         Player.Frame();
         Assert.True(win == null);
-        Assert.NotNull(Shown(EUIWindowID.EN_UIWID_SCENE_PANEL));
-        Assert.NotNull(Shown(EUIWindowID.EN_UIWID_SELECTTOWER_PANEL));
+        Assert.NotNull(Shown<Transform>(EUIWindowID.EN_UIWID_SCENE_PANEL));
+        Assert.NotNull(Shown<Transform>(EUIWindowID.EN_UIWID_SELECTTOWER_PANEL));
         Assert.Equal(4, CSystemSelectTowerDataManager.Instance().GetSceneData().ID);
     }
 
@@ -102,7 +97,7 @@ public class SettleTests : GameTest
         Player.Frame();
         Assert.Equal(1, player.ChoseSceneId_);
         Assert.Equal(5, CSystemSelectTowerDataManager.Instance().GetSceneData().ID);
-        Assert.NotNull(Shown(EUIWindowID.EN_UIWID_SELECTTOWER_PANEL));
+        Assert.NotNull(Shown<Transform>(EUIWindowID.EN_UIWID_SELECTTOWER_PANEL));
 
         CUIWindowManager.Instance().CloseActiveWindow(true);
         Battle(13);
@@ -116,7 +111,7 @@ public class SettleTests : GameTest
         Player.Frame();
         Player.Frame();
         Assert.True(win == null);
-        Assert.NotNull(Shown(EUIWindowID.EN_UIWID_WORLD_PANEL));
+        Assert.NotNull(Shown<Transform>(EUIWindowID.EN_UIWID_WORLD_PANEL));
 
         CUIWindowManager.Instance().CloseActiveWindow(true);
         PendingLog(player);
@@ -125,8 +120,8 @@ public class SettleTests : GameTest
         Player.Run(0.3f);
         Assert.True(fail == null);
         AssertSavedAndLogsSent(player);
-        Assert.NotNull(Shown(EUIWindowID.EN_UIWID_WORLD_PANEL));
-        Assert.Null(Shown(EUIWindowID.EN_UIWID_SELECTTOWER_PANEL));
+        Assert.NotNull(Shown<Transform>(EUIWindowID.EN_UIWID_WORLD_PANEL));
+        Assert.Null(Shown<Transform>(EUIWindowID.EN_UIWID_SELECTTOWER_PANEL));
     }
 
     [Fact]
@@ -154,8 +149,8 @@ public class SettleTests : GameTest
         Assert.True(fail == null);
         Assert.Equal(1f, Time.timeScale);
         AssertSavedAndLogsSent(player);
-        Assert.NotNull(Shown(EUIWindowID.EN_UIWID_SCENE_PANEL));
-        Assert.NotNull(Shown(EUIWindowID.EN_UIWID_SELECTTOWER_PANEL));
+        Assert.NotNull(Shown<Transform>(EUIWindowID.EN_UIWID_SCENE_PANEL));
+        Assert.NotNull(Shown<Transform>(EUIWindowID.EN_UIWID_SELECTTOWER_PANEL));
         Assert.Equal(6, CSystemSelectTowerDataManager.Instance().GetSceneData().ID);
         Assert.Equal(new[] { 1, 3 }, CSystemSelectTowerDataManager.Instance().OldTowerList);
     }

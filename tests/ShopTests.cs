@@ -9,18 +9,12 @@ using Xunit;
 
 public class ShopTests : GameTest
 {
-    static T Window<T>(EUIWindowID id) where T : Component
-    {
-        Transform window = CUIWindowManager.Instance().uiRoot_.transform.FindChild("Panel/" + id);
-        return window == null ? null : window.GetComponent<T>();
-    }
-
     /// <summary>Opens the shop as the game does, on the given tab, and runs its first frame.</summary>
     static CSystemShopUIManager EnterShop(int index)
     {
         CSystemShopDataManager.Instance().EnterShop(index);
         Player.Frame();
-        return Window<CSystemShopUIManager>(EUIWindowID.EN_UIWID_SHOP_PANEL);
+        return Shown<CSystemShopUIManager>(EUIWindowID.EN_UIWID_SHOP_PANEL);
     }
 
     static int Fruits(CGameData player) { return player.GetCrystalData().GoodsList.Find(goods => goods.ID == 202).Number; }
@@ -48,7 +42,7 @@ public class ShopTests : GameTest
     {
         List<LotteryTower> shown = new List<LotteryTower>();
         CSystemGoodsInfoUiManager goods;
-        for (Player.Run(3f); (goods = Window<CSystemGoodsInfoUiManager>(EUIWindowID.EN_UIWID_GOODS_PANEL)) != null; Player.Run(2f))
+        for (Player.Run(3f); (goods = Shown<CSystemGoodsInfoUiManager>(EUIWindowID.EN_UIWID_GOODS_PANEL)) != null; Player.Run(2f))
         {
             shown.Add(CSystemGoodsInfoDataManager.Instance().LotteryTower_);
             Click(goods.gameObject);
@@ -179,7 +173,7 @@ public class ShopTests : GameTest
         Player.Frame();
         Assert.False(shop.Balance.activeSelf);
         Assert.Equal((int)ProductOrderType.OneFood, CGameOrderManager.instance.OrderPID);
-        CSystemOrderUIManager order = Window<CSystemOrderUIManager>(EUIWindowID.EN_UIWID_ORDER_PANEL);
+        CSystemOrderUIManager order = Shown<CSystemOrderUIManager>(EUIWindowID.EN_UIWID_ORDER_PANEL);
         Assert.Equal("购买福寿果", order.PLabel.text);
         Assert.Equal(0, player.GetAllDiamond());
         Click(order.CloseButton);
@@ -190,7 +184,7 @@ public class ShopTests : GameTest
         Click(shop.BuyTenButton);
         Player.Frame();
         Assert.Equal((int)ProductOrderType.TenFood, CGameOrderManager.instance.OrderPID);
-        Assert.Null(Window<CSystemOrderUIManager>(EUIWindowID.EN_UIWID_ORDER_PANEL));
+        Assert.Null(Shown<CSystemOrderUIManager>(EUIWindowID.EN_UIWID_ORDER_PANEL));
         Assert.False(shop.Balance.activeSelf);
         CSimpleDialog dialog = CUIWindowManager.Instance().uiRoot_.transform.FindChild("Dialog(Clone)").GetComponent<CSimpleDialog>();
         Assert.Equal("钻石不足，是否充值", dialog.Content_.text);
@@ -225,7 +219,7 @@ public class ShopTests : GameTest
         Click(rows[1].PanicButton.gameObject);   // 40 diamonds are too few for 50
         Player.Frame();
         Assert.Equal(5, Fruits(player));
-        Assert.Equal("购买限时抢购", Window<CSystemOrderUIManager>(EUIWindowID.EN_UIWID_ORDER_PANEL).PLabel.text);
+        Assert.Equal("购买限时抢购", Shown<CSystemOrderUIManager>(EUIWindowID.EN_UIWID_ORDER_PANEL).PLabel.text);
         player.AddDiamond(10, false);
         Click(rows[1].PanicButton.gameObject);
         Assert.Equal(10, Fruits(player));
