@@ -11,14 +11,12 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
 
         internal static void Advance(float seconds)
         {
             unscaledDeltaTime = seconds;
-            realtimeSinceStartup += seconds;
             deltaTime = seconds * timeScale;
             time += deltaTime;
             frameCount++;
@@ -26,7 +24,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+            time = deltaTime = unscaledDeltaTime = 0f;
             frameCount = 0;
             timeScale = 1f;
         }

@@ -61,7 +61,7 @@ namespace UnityEngine
             if (root == null) root = new GameObject(name, true);
             foreach (GameObject go in Player.Subtree(root).ToArray())
             {
-                foreach (Component c in go.components_.ToArray()) Fill(root, c, 0);
+                foreach (Component c in go.components_.ToArray()) Fill(c, 0);
             }
             return root;
         }
@@ -89,7 +89,7 @@ namespace UnityEngine
         static bool IsReference(Type type) { return type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type); }
 
         /// <summary>Fills the null object fields of one of the game's components, as the serialised prefab would.</summary>
-        static void Fill(GameObject root, Component c, int depth)
+        static void Fill(Component c, int depth)
         {
             if (c.GetType().Assembly == typeof(Prefab).Assembly || depth > 6) return;
             foreach (FieldInfo field in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
@@ -98,11 +98,11 @@ namespace UnityEngine
                 Type type = field.FieldType;
                 if (IsReference(type))
                 {
-                    field.SetValue(c, Reference(root, c, field.Name, type, depth));
+                    field.SetValue(c, Reference(c, field.Name, type, depth));
                 }
                 else if (type.IsArray && IsReference(type.GetElementType()))
                 {
-                    List<Object> items = Elements(root, c, field.Name, type.GetElementType(), depth);
+                    List<Object> items = Elements(c, field.Name, type.GetElementType(), depth);
                     Array array = Array.CreateInstance(type.GetElementType(), items.Count);
                     for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
                     field.SetValue(c, array);
@@ -110,13 +110,13 @@ namespace UnityEngine
                 else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && IsReference(type.GetGenericArguments()[0]))
                 {
                     IList list = (IList)Activator.CreateInstance(type);
-                    foreach (Object item in Elements(root, c, field.Name, type.GetGenericArguments()[0], depth)) list.Add(item);
+                    foreach (Object item in Elements(c, field.Name, type.GetGenericArguments()[0], depth)) list.Add(item);
                     field.SetValue(c, list);
                 }
             }
         }
 
-        static Object Reference(GameObject root, Component c, string name, Type type, int depth)
+        static Object Reference(Component c, string name, Type type, int depth)
         {
             GameObject found = Find(c.gameObject, name);
             bool made = found == null;
@@ -125,27 +125,27 @@ namespace UnityEngine
                 found = new GameObject(name, true);
                 found.transform.parent = c.transform;
             }
-            return As(root, found, type, made, depth);
+            return As(found, type, made, depth);
         }
 
-        static List<Object> Elements(GameObject root, Component c, string name, Type type, int depth)
+        static List<Object> Elements(Component c, string name, Type type, int depth)
         {
             List<Object> items = new List<Object>();
             GameObject found;
             while ((found = Find(c.gameObject, name + "[" + items.Count + "]")) != null)
             {
-                items.Add(As(root, found, type, false, depth));
+                items.Add(As(found, type, false, depth));
             }
             return items;
         }
 
-        static Object As(GameObject root, GameObject go, Type type, bool made, int depth)
+        static Object As(GameObject go, Type type, bool made, int depth)
         {
             if (type == typeof(GameObject)) return go;
             Component component = go.GetComponent(type);
             if (component != null) return component;
             component = go.AddComponent(type);
-            if (made) Fill(root, component, depth + 1);
+            if (made) Fill(component, depth + 1);
             return component;
         }
 
