@@ -127,12 +127,13 @@ namespace Calratec
         }
 
         /// <summary>
-        /// Stamps and saves the player data.
+        /// Stamps and saves the player data, and keeps the written logs for the next send.
         /// </summary>
         public void SaveTime()
         {
             SaveTime_ = DateTime.Now.ToString();
             CGameDataConfig.Instance().WritePlayerData(this);
+            SaveWriteGameLogData();
         }
 
         public void AddDiamond(int number, bool isFree)

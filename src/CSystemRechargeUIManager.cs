@@ -62,6 +62,7 @@ public class CSystemRechargeUIManager : CBaseWindow
 
             ISingleton<CAudioManager>.Instance().PlayAudio("button");
             CGameData.Instance().GetPlayerGameShopLog().IsReceiveRecharge = true;
+            ISingleton<CGameDataConfig>.Instance().WritePlayerGameShopLog(CGameData.Instance().GetPlayerGameShopLog());
             CTowerData tdata = CGameData.Instance().GetTowerData(19);
 
             LotteryTower lt = default(LotteryTower);

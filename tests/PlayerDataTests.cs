@@ -66,10 +66,14 @@ public class PlayerDataTests : GameTest
         Assert.Equal("texture_setting_close", setting.MusicBar.spriteName);
         Assert.False(setting.MusicOn.activeSelf);
         Assert.False(CAudioManager.Instance().IsOpenEffect_);
+        CAudioManager.Instance().PlayBackgroundAudio("logo_bg");
         Click(setting.SoundBar.gameObject);
         Assert.False(CAudioManager.Instance().IsOpenBackground_);
+        Assert.True(CAudioManager.Instance().IsPauseBackground_);
         Click(setting.SoundBar.gameObject);
         Assert.True(CAudioManager.Instance().IsOpenBackground_);
+        Assert.False(CAudioManager.Instance().IsPauseBackground_);
+        Click(setting.SoundBar.gameObject);
 
         Click(setting.ExchangeCode);
         Assert.True(setting.CodePanel.gameObject.activeSelf);
@@ -82,9 +86,11 @@ public class PlayerDataTests : GameTest
         Click(setting.CloseButton);
         Player.Run(1f);
         Assert.True(setting == null);
+        Restart();
+        LoadPlayer();
         setting = OpenWindow<CSystemSettingUIManager>(EUIWindowID.EN_UIWID_SETTING_PANEL);
         Assert.Equal(-53f, setting.MusicButton.transform.localPosition.x);
-        Assert.Equal(53f, setting.SoundButton.transform.localPosition.x);
+        Assert.Equal(-53f, setting.SoundButton.transform.localPosition.x);
         Assert.Equal("5/13", setting.SceneCup.text);
 
         SdkU3d.ntLogin();

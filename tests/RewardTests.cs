@@ -47,6 +47,8 @@ public class RewardTests : GameTest
         Assert.Equal(200, player.TotalDiamond_);
         Assert.Equal(fruit201 + 10, Fruit(player, 201));
         Assert.Equal(fruit202 + 5, Fruit(player, 202));
+        player.SaveTime();   // as the next battle's end does
+        Assert.True(CGameDataConfig.Instance().ReadPlayerData().GetPlayerGameShopLog().IsReceiveRecharge);   // still claimed after a restart
 
         gift = OpenWindow<CSystemRechargeUIManager>(EUIWindowID.EN_UIWID_RECHARGE_PANEL);
         Click(gift.ReceiveButton.gameObject);

@@ -132,6 +132,7 @@ public class SettleTests : GameTest
         battle.SelectTowerList_.AddRange(new[] { 1, 3 });
         PendingLog(player);
         string tips = ((TextAsset)Resources.Load("Data/Tips_config")).text;
+        CAudioManager.Instance().SetBackgroundOnOrOff(false);   // the settings window's music switch
 
         CSystemFailSettleUIManager fail = OpenWindow<CSystemFailSettleUIManager>(EUIWindowID.EN_UIWID_FAILSETTLE_PANEL);
         Assert.False(CGlobleConfig.isStartGame_);
@@ -147,6 +148,7 @@ public class SettleTests : GameTest
         Click(fail.ReBackButton);
         Player.Run(0.3f);
         Assert.True(fail == null);
+        Assert.True(CAudioManager.Instance().BackgroundName_ == "logo_bg" && CAudioManager.Instance().IsPauseBackground_);
         Assert.Equal(1f, Time.timeScale);
         AssertSavedAndLogsSent(player);
         Assert.NotNull(Shown<Transform>(EUIWindowID.EN_UIWID_SCENE_PANEL));

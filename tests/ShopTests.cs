@@ -21,10 +21,11 @@ public class ShopTests : GameTest
 
     static readonly string[] Tabs = { "texture_shop_Food", "texture_shop_LimitedTimeSale", "texture_shop_Pay" };
 
-    /// <summary>Only the tab's panel is shown and only its button sprite is pressed (0 fruit, 1 sale, 2 pay).</summary>
+    /// <summary>Only the tab's panel and rows are shown and only its button sprite is pressed (0 fruit, 1 sale, 2 pay).</summary>
     static void AssertTab(CSystemShopUIManager shop, int tab)
     {
         Assert.Equal(new[] { tab == 0, tab == 1, tab == 2 }, new[] { shop.FoodObj.activeSelf, shop.LimitObj.activeSelf, shop.PayObj.activeSelf });
+        Assert.Equal(new[] { tab == 0, tab == 1, tab == 2 }, new[] { shop.BuyOnceButton, shop.PromptPanel.gameObject, shop.PayPanel.gameObject }.Select(rows => rows.activeInHierarchy));
         Assert.Equal(Tabs.Select((name, i) => name + (i == tab ? "Pressed" : "Normal")),
             new[] { shop.FoodSprite.spriteName, shop.LimitSprite.spriteName, shop.PaySprite.spriteName });
     }

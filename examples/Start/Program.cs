@@ -14,7 +14,9 @@ public static class Program
         main.AddComponent<CSdkManager>();
         main.AddComponent<CGameOrderCallBackManager>();
         main.AddComponent<BundleManager>();
-        new GameObject("RObj").AddComponent<CSdkCallBack>();
+        GameObject sdkCallBack = new GameObject("RObj");
+        sdkCallBack.AddComponent<CSdkCallBack>();
+        sdkCallBack.AddComponent<CDontDestory>();
     }
 
     public static void Main()

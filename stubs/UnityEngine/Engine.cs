@@ -8,7 +8,8 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time { get; private set; }
+        static double time_;
+        public static float time { get { return (float)time_; } }
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
@@ -18,13 +19,13 @@ namespace UnityEngine
         {
             unscaledDeltaTime = seconds;
             deltaTime = seconds * timeScale;
-            time += deltaTime;
+            time_ += deltaTime;
             frameCount++;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = 0f;
+            time_ = deltaTime = unscaledDeltaTime = 0f;
             frameCount = 0;
             timeScale = 1f;
         }
