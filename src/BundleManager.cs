@@ -55,6 +55,7 @@ public class BundleManager : MonoBehaviour {
             var first = list.FirstOrDefault();
             if (first != null) {
                 GameObject.DestroyObject(first.res);
+                _cache.Remove(_cache.First(pair => pair.Value == first).Key);
             }
             Resources.UnloadUnusedAssets();
             GC.Collect();
@@ -81,9 +82,10 @@ public class BundleManager : MonoBehaviour {
             bundle.nealyTime = Time.time;
             bundle.count++;
             bundle.res = www.assetBundle.mainAsset;
-            // Add throws if the same path finishes twice, for example when it was queued twice
-            // before it was cached.
-            _cache.Add(_currentRequest.path, bundle);
+            www.assetBundle.Unload(false);
+            // A path queued twice before it was cached finishes twice; the later download replaces
+            // the earlier entry.
+            _cache[_currentRequest.path] = bundle;
 
             if (_currentRequest.callback != null) {
                 _currentRequest.callback(bundle.res);

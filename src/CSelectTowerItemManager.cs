@@ -36,13 +36,13 @@ public class CSelectTowerItemManager:MonoBehaviour
     public void SetSelectInfo(bool isBgLock)
     {
         Bg.gameObject.SetActive(true);
+        towerID = 0;
         if (isBgLock)
         {
             Bg.spriteName = "texture_common_lock";
         }
         else
         {
-            towerID = 0;
             Bg.spriteName = "texture_common_figure_2"; 
         }
         TowerLock.gameObject.SetActive(false);

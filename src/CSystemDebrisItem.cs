@@ -15,12 +15,11 @@ public class CSystemDebrisItem : MonoBehaviour {
     private bool IsSelected;
 
     public void SetTowerInfo(CTowerData tower) {
+        SetUnSelect();
         TowerData = tower;
         Head.spriteName = "texture_goods_" + tower.templeteID + "_0";
         Head.MakePixelPerfect();
         DebrisNumber.text = tower.ChipNumber_.ToString();
-        // Resetting the selection does not call RemoveSelectDebris, so a reused tile can leave a
-        // stale entry in the manager.
         IsSelected = false;
         Selected.SetActive(false);
     }

@@ -25,11 +25,15 @@ public class CSystemGoodsInfoUiManager : CBaseWindow {
     bool IsLotteryTween_;
 
     /// <summary>
-    /// A close tap does nothing until ShowPanelAndTower sets IsComplete_.
+    /// A close tap does nothing until ShowPanelAndTower sets IsComplete_; each showing starts with
+    /// the panel at full size and no shard step taken.
     /// </summary>
     void OnEnable() {
         UIEventListener.Get(gameObject).onClick += OnButtonClickCallBack;
         IsComplete_ = false;
+        IsClickLottery_ = false;
+        IsLotteryTween_ = false;
+        PanelRoot_.transform.localScale = Vector3.one;
         Effect_.SetActive(true);
         SetInfo(ISingleton<CSystemGoodsInfoDataManager>.Instance().GetGoodsInfo_);
     }

@@ -705,9 +705,9 @@ public class CSystemIllustratedUIManager : CBaseWindow
                 HeroDebrisValue.text = towerData.ChipNumber_ + "/" + CGlobleConfig.GetHeroDebrisMax(towerData.TowerStar);
                 // Ratio of chips to requirement; it can exceed 1 when chips are in surplus.
                 DebrisAmount.fillAmount = (towerData.ChipNumber_ * 1f) / CGlobleConfig.GetHeroDebrisMax(towerData.TowerStar);
-                // Strictly greater, so the glow stays off when chips exactly equal the
-                // requirement, although GetTowerState counts that as Advanced.
-                if (towerData.ChipNumber_ > CGlobleConfig.GetHeroDebrisMax(towerData.TowerStar))
+                // The glow shows once the chips cover the requirement, as GetTowerState counts
+                // that as Advanced.
+                if (towerData.ChipNumber_ >= CGlobleConfig.GetHeroDebrisMax(towerData.TowerStar))
                 {
                     TowerGuang.SetActive(true);
                     AdvancedGuang.SetActive(true);
@@ -1106,9 +1106,8 @@ public class CSystemIllustratedUIManager : CBaseWindow
             List<CSellGoods> sellGoodList = new List<CSellGoods>();
             CSellGoods addGood = new CSellGoods();
             addGood.item_id = 400 + SelectTower.templeteID;
-            // Called after AddStarLevel, so this logs the chip count for the new star level, not
-            // the amount just spent.
-            addGood.item_num = CGlobleConfig.GetHeroDebrisMax(SelectTower.TowerStar);
+            // Called after AddStarLevel, so the amount just spent is the previous star's need.
+            addGood.item_num = CGlobleConfig.GetHeroDebrisMax(SelectTower.TowerStar - 1);
             sellGoodList.Add(addGood);
             Calratec.CGameData.Instance().GetWriteGameLogMgr().CreateResourceChangeLog(16, SelectTower.templeteID.ToString(), JsonMapper.ToJson(sellGoodList), 0, 0, "[]", string.Empty);
             ISingleton<CGameDataConfig>.Instance().WritePlayerData(Calratec.CGameData.Instance());

@@ -75,6 +75,7 @@ public class CSystemSelectTowerUIManager : CBaseWindow
         // Input is allowed as soon as the window opens. InitTowerInfo may later clear the flag
         // while a hero model loads.
         IsComplete = true;
+        IsScroll_ = false;
         ISingleton<CSystemSelectTowerDataManager>.Instance().InitData();
         SceneData_ = ISingleton<CSystemSelectTowerDataManager>.Instance().GetSceneData();
         // A fresh flag object is created on every open. SetSelectTowerInfo re-parents it under
@@ -461,7 +462,7 @@ public class CSystemSelectTowerUIManager : CBaseWindow
             Vector3 TempsPos = Vector3.zero;
 
             GameObject TempTower = Instantiate(obj) as GameObject;
-            TempTower.transform.parent = obj.transform;
+            TempTower.transform.parent = obj.transform.parent;
             TempTower.transform.localPosition = obj.transform.localPosition;
             TempTower.transform.parent = ISingleton<CUIWindowManager>.Instance().uiRoot_.transform.FindChild("Panel").transform;
             TempTower.transform.localScale = Vector3.one;

@@ -586,6 +586,8 @@ public class CSystemShopUIManager : CBaseWindow
             CGameData.Instance().GetWriteGameLogMgr().CreateYuanBaoUseLog("DrawCard", price - costfree, costfree);
             #endregion
 
+            ISingleton<CSystemShopDataManager>.Instance().AddGoods(202, 1);
+
             int towerid = LotteryHero.towerData.templeteID;
             if (LotteryHero.type == ShopLuckDraw.GetHero)
             {
@@ -660,7 +662,7 @@ public class CSystemShopUIManager : CBaseWindow
                 CGameData.Instance().GetWriteGameLogMgr().CreateYuanBaoUseLog("DrawCard", price - costfree, costfree);
                 #endregion
 
-                // Ten fruits are added as goods, but the single-draw branch adds none.
+                // Ten fruits are added as goods, as the single draw adds one.
                 ISingleton<CSystemShopDataManager>.Instance().AddGoods(202, 10);
 
                 DebrisGrid.transform.localPosition = new Vector3(-271, 114, 0);

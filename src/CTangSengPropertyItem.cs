@@ -32,11 +32,11 @@ public class CTangSengPropertyItem : MonoBehaviour{
 
     void OnButtonClickHandleEvent(GameObject Obj)
     {
-        ISingleton<CAudioManager>.Instance().PlayAudio("raise");
         // The guide event also reaches this handler for other objects; only a click on this row
-        // selects it, though the sound plays either way.
+        // plays the sound and selects it.
         if (Obj == this.gameObject)
         {
+            ISingleton<CAudioManager>.Instance().PlayAudio("raise");
             Messenger.Broadcast<int>(ESystemEventType.EN_TANGSENG_SELECT_PROPERTY, SelectIndex);
         }
     }

@@ -35,8 +35,14 @@ public class DevelopGM : MonoBehaviour
     public string GoodsNumberString = string.Empty;
     int GoodsNumber = 0;
 
-    float WidthValue = Screen.width / 1024;
-    float HeightValue = Screen.height / 614;
+    float WidthValue;
+    float HeightValue;
+
+    void Awake()
+    {
+        WidthValue = Screen.width / 1024f;
+        HeightValue = Screen.height / 614f;
+    }
 
     public static string GetNums(string str)
     {

@@ -54,6 +54,18 @@ public class CoreTests : GameTest
         Object cached = null;
         BundleManager.Instance.Load("TestBundle0", typeof(GameObject), asset => cached = asset);
         Assert.NotNull(((GameObject)cached).transform.FindChild("Model").GetComponent<UISprite>());
+
+        PluginManager.needClear = true;   // memory runs low: the first cached bundle is destroyed and loads again
+        Player.Frame();
+        BundleManager.Instance.Load("TestBundle0", typeof(GameObject), asset => cached = asset);
+        Player.Run(1f);
+        Assert.True(cached != null);
+
+        loaded.Clear();   // asked twice before the first download ends: both callers get it
+        BundleManager.Instance.Load("TestBundle5", typeof(GameObject), asset => loaded.Add(asset.name));
+        BundleManager.Instance.Load("TestBundle5", typeof(GameObject), asset => loaded.Add(asset.name));
+        Player.Run(1f);
+        Assert.Equal(new[] { "TestBundle5", "TestBundle5" }, loaded);
     }
 
     [Fact]

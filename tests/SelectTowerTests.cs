@@ -64,7 +64,11 @@ public class SelectTowerTests : GameTest
     public void ClickShowsTheHeroAndFliesItIntoTheNextSlotWhileASlotClickTakesItOut()
     {
         CSystemSelectTowerUIManager w = Open(0, 2, 2, 3, 4);
+        Transform icon = Hero(w, 2).GetComponent<CTowerItemManager>().Tower.transform, panel = CUIWindowManager.Instance().uiRoot_.transform.FindChild("Panel");
+        icon.localPosition = new Vector3(0, 20, 0);
         Click(Hero(w, 2));
+        TweenPosition fly = Enumerable.Range(0, panel.childCount).Select(i => panel.GetChild(i).GetComponent<TweenPosition>()).Single(t => t != null);
+        Assert.Equal(icon.position - panel.position, fly.from);   // the copy flies from where the icon is
         Assert.Equal("猪八戒", w.TowerInfo.ModelName.text);
         Assert.Equal("五行：土（+0%）", w.TowerInfo.TowerElement.text);
         Assert.Equal(1, w.TowerInfo.StarList.Count(s => s.activeSelf));

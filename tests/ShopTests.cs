@@ -133,14 +133,14 @@ public class ShopTests : GameTest
         GameServer.Received.Clear();
         Assert.Equal(1, Draw(player, shop, shop.BuyOnceButton, 1));   // the first draw always gives a hero or its shards
         Assert.Equal(70, player.GetAllDiamond());
-        Assert.Equal(5, Fruits(player));
+        Assert.Equal(6, Fruits(player));
         Assert.Equal(new[] { ENetWorkCommand.EN_NW_LOG_CARD, ENetWorkCommand.EN_NW_LOG_USE_YUANBAO, ENetWorkCommand.EN_NW_LOG_RESOURCE_CHANGE },
             GameServer.Received.Select(message => (ENetWorkCommand)message.Command));
 
         player.AddDiamond(270, false);
         Assert.InRange(Draw(player, shop, shop.BuyTenButton, 10), 1, 10);
         Assert.Equal(70, player.GetAllDiamond());
-        Assert.Equal(15, Fruits(player));
+        Assert.Equal(16, Fruits(player));
     }
 
     [Fact]
