@@ -95,7 +95,7 @@ public class CSystemRechargeUIManager : CBaseWindow
         {
             ISingleton<CAudioManager>.Instance().PlayAudio("button");
             ISingleton<CUIWindowManager>.Instance().CloseWindow(EUIWindowID.EN_UIWID_RECHARGE_PANEL, true);
-            ISingleton<CSystemShopDataManager>.Instance().EnterShop(2);
+            ISingleton<CSystemShopDataManager>.Instance().EnterShop(ShopKindType.Shop_Ingot);
         }
     }
 

@@ -24,9 +24,9 @@ public class CSystemShopDataManager : ISingleton<CSystemShopDataManager> {
 	}
 	
 	/// <summary>
-	/// Index 2 is the default tab, stored globally before the shop window is queued.
+	/// The ingot tab is the default, stored globally before the shop window is queued.
 	/// </summary>
-	public	void	EnterShop(int index = 2)
+	public	void	EnterShop(int index = ShopKindType.Shop_Ingot)
 	{
 		CGlobleConfig.ShopPanelIndex = index; 
 		ISingleton<CUIWindowManager>.Instance ().AddShowWindow (EUIWindowType.EN_UI_Other, EUIWindowID.EN_UIWID_SHOP_PANEL, 0);

@@ -336,7 +336,7 @@ public class CSystemShopUIManager : CBaseWindow
         {
             SetButtonPressed(LimitButton);
         }
-        else if (CGlobleConfig.ShopPanelIndex == 2)
+        else if (CGlobleConfig.ShopPanelIndex == ShopKindType.Shop_Ingot)
         {
             SetButtonPressed(PayButton);
         }
@@ -345,9 +345,9 @@ public class CSystemShopUIManager : CBaseWindow
             SetButtonPressed(FoodButton);
         }
 
-        // After use, the index is reset to 2, so the next opening lands on the recharge tab unless
-        // a caller sets the index again first.
-        CGlobleConfig.ShopPanelIndex = 2;
+        // After use, the index is reset to the ingot tab, so the next opening lands on the recharge
+        // tab unless a caller sets the index again first.
+        CGlobleConfig.ShopPanelIndex = ShopKindType.Shop_Ingot;
 
         //如果缓存有支付成功订单号，则补发
         SendNotDeliverOrderIDMessage();
@@ -607,9 +607,9 @@ public class CSystemShopUIManager : CBaseWindow
                 }
             }
 
-            // Plain fragment draws and the default enum value are left out of the hero showcase.
+            // Plain fragment draws and Normal are left out of the hero showcase.
             // Every other kind is queued for OnLotteryHero.
-            if (LotteryHero.type != ShopLuckDraw.GetDebris && LotteryHero.type != default(ShopLuckDraw))
+            if (LotteryHero.type != ShopLuckDraw.GetDebris && LotteryHero.type != ShopLuckDraw.Normal)
             {
                 LotteryList_.Add(LotteryHero);
             }
@@ -689,7 +689,7 @@ public class CSystemShopUIManager : CBaseWindow
                         }
                     }
 
-                    if (lottery.type != ShopLuckDraw.GetDebris && lottery.type != default(ShopLuckDraw))
+                    if (lottery.type != ShopLuckDraw.GetDebris && lottery.type != ShopLuckDraw.Normal)
                     {
                         LotteryList_.Add(lottery);
                     }
