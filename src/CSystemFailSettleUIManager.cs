@@ -51,13 +51,12 @@ public class CSystemFailSettleUIManager : CBaseWindow
             ISingleton<CSystemSelectTowerDataManager>.Instance().SetSelectTowerList(ISingleton<CGameSceneControl>.Instance().SelectTowerList_);
             ISingleton<CGameSceneControl>.Instance().EndGame();
             ISingleton<CUIWindowManager>.Instance().CloseActiveWindow(true);
-            int index = CGameData.Instance().GetChoseSceneId();
             // Retry goes back to the scene map with the tower-select window queued and the same
             // level chosen again; Level is one-based, so minus one gives its item index.
             ISingleton<CUIWindowManager>.Instance().DownLoadResources(1);
             ISingleton<CUIWindowManager>.Instance().DownloadUIResource(EUIWindowType.EN_UI_Scene, EUIWindowID.EN_UIWID_SCENE_PANEL, true, false);
             ISingleton<CUIWindowManager>.Instance().AddShowWindow(EUIWindowType.EN_UI_Scene, EUIWindowID.EN_UIWID_SELECTTOWER_PANEL);
-            ISingleton<CSystemChoseSceneDataManager>.Instance().OnChoseSceneItem(ISingleton<CGameSceneControl>.Instance().SceneData_.Level - 1); ;
+            ISingleton<CSystemChoseSceneDataManager>.Instance().OnChoseSceneItem(ISingleton<CGameSceneControl>.Instance().SceneData_.Level - 1);
         }
         else if (SelectButton_ == HomeButton)
         {

@@ -414,7 +414,7 @@ public class CSystemIllustratedUIManager : CBaseWindow
         {
             // Horizontal drag turns the model around its vertical axis; e.g. delta.x 20 turns it
             // by -10 degrees, applied on top of the current rotation.
-            ModelObj.transform.localRotation = Quaternion.Euler(0f, -0.5f * delta.x * 1f, 0f) * ModelObj.transform.localRotation;
+            ModelObj.transform.localRotation = Quaternion.Euler(0f, -0.5f * delta.x, 0f) * ModelObj.transform.localRotation;
         }
     }
 
@@ -839,7 +839,7 @@ public class CSystemIllustratedUIManager : CBaseWindow
         {
             // Creeps whose ID modulo 100 is under 8 take the two-argument download; e.g. ID 207
             // gives 7 and does, ID 208 gives 8 and does not.
-            if ((enemyTemplete.ID_ % 100) < (6 + 2))
+            if ((enemyTemplete.ID_ % 100) < 8)
             {
                 CDownLoadResources.Instance().AssetBundleDownload(enemyTemplete.PrefabName_, OnModelInit);
             }

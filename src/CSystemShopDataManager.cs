@@ -237,7 +237,6 @@ public class CSystemShopDataManager : ISingleton<CSystemShopDataManager> {
 			}else
 			{
 				fsTime.ID = item.Key;
-				System.TimeSpan tempSpan =  CGameData.Instance().GetPlayerGameShopLog().NowDateTime.Subtract(fsTime.StartTime).Duration();	
 				fsTime.Type = ShopFlashSaleType.UnSellStart;
 				return fsTime;
 			}
@@ -259,10 +258,9 @@ public class CSystemShopDataManager : ISingleton<CSystemShopDataManager> {
 		// Sale times count from midnight of the game start day, e.g. StartDay_ 2, SellHour_ 20,
 		// Duration_ 30 runs from day+2 20:00 to 20:30.
 		System.DateTime nowTime = CGameData.Instance ().GetPlayerGameShopLog ().GameStartDateTime.Date;
-		System.DateTime nowDateTime = CGameData.Instance ().GetPlayerGameShopLog ().GameStartDateTime.Date;
 
 		startTime.StartTime = nowTime.AddDays (flashSaleData.StartDay_).AddHours (flashSaleData.SellHour_);
-		startTime.EndTime = nowDateTime.AddDays (flashSaleData.StartDay_).AddHours (flashSaleData.SellHour_).AddMinutes(flashSaleData.Duration_);
+		startTime.EndTime = nowTime.AddDays (flashSaleData.StartDay_).AddHours (flashSaleData.SellHour_).AddMinutes(flashSaleData.Duration_);
 		startTime.PropDataList = flashSaleData.PropList_;
 		return startTime;
 	}
@@ -275,8 +273,7 @@ public class CSystemShopDataManager : ISingleton<CSystemShopDataManager> {
 	{
 		System.TimeSpan time1 = new System.TimeSpan (CGameData.Instance ().GetPlayerGameShopLog ().NowDateTime.Ticks);
 
-		System.TimeSpan time2;
-		time2 = new System.TimeSpan (0);
+		System.TimeSpan time2 = new System.TimeSpan (0);
 		if (fsTime.Type == ShopFlashSaleType.Selling) {
 			time2 = new System.TimeSpan (fsTime.EndTime.Ticks);
 		} else if (fsTime.Type == ShopFlashSaleType.UnSellStart) {

@@ -76,7 +76,7 @@ public class CSystemShopPayItem : MonoBehaviour
             }
             
             CGameData.Instance().GetWriteGameLogMgr().CreatePrepaidLog(AddNumber_, RechargeData_.Price_, string.Empty, 
-				(int)info.orderStatus, info.orderDesc, info.orderChannel.ToString(), info.orderId.ToString());
+				(int)info.orderStatus, info.orderDesc, info.orderChannel, info.orderId);
 
             ISingleton<CGameDataConfig>.Instance().WritePlayerGameShopLog(CGameData.Instance().GetPlayerGameShopLog());            
             ISingleton<CGameDataConfig>.Instance().WritePlayerData(CGameData.Instance());

@@ -48,7 +48,7 @@ public class CSystemUpdateUiManager : CBaseWindow
         dialog.ShowDialog("检测到新的游戏版本,当前版本已不可用,请前往下载.下载就送168钻石!", "提示");
         dialog.SetStyle(EDialogStyle.EN_DIALOG_TYPE_SINGLE_BUTTON);
         // The forced dialog sets no download or close path here. Its only button just logs.
-        dialog.delegate_ = new CSimpleDialog.OnClickDialogDelegate(OnForceUpdateCallBack);
+        dialog.delegate_ = OnForceUpdateCallBack;
     }
 
     //回调
@@ -74,6 +74,6 @@ public class CSystemUpdateUiManager : CBaseWindow
         CSimpleDialog dialog = CDialogManager.Instance().CreateNormalDialog(this.transform, EDialogType.EN_DIALOG_TYPE_TIPS);
         dialog.ShowDialog("游戏内容有更新，更新就送68钻石，要现在就更新吗?", "提示");
         dialog.SetStyle(EDialogStyle.EN_DIALOG_TYPE_DOUBLE_BUTTON);
-        dialog.delegate_ = new CSimpleDialog.OnClickDialogDelegate(OnNoForceUpdateCallBack);
+        dialog.delegate_ = OnNoForceUpdateCallBack;
     }
 }

@@ -51,27 +51,27 @@ public class CTangSengPropertyItem : MonoBehaviour{
         MaxProperty = ISingleton<CSystemTangSengDataManager>.Instance().TangSengData_.GetTemplete().MaxProperty;
         // Indexes 0 to 5 map to the six element icons; any other index keeps whatever icon was set
         // before.
-        if (index + 1 == 1)
+        if (index == 0)
         {
             Icon_.spriteName = "texture_develop_jin";
         }
-        else if (index + 1 == 2)
+        else if (index == 1)
         {
             Icon_.spriteName = "texture_develop_mu";
         }
-        else if (index + 1 == 3)
+        else if (index == 2)
         {
             Icon_.spriteName = "texture_develop_tu";
         }
-        else if (index + 1 == 4)
+        else if (index == 3)
         {
             Icon_.spriteName = "texture_develop_shui";
         }
-        else if (index + 1 == 5)
+        else if (index == 4)
         {
             Icon_.spriteName = "texture_develop_huo";
         }
-        else if (index + 1 == 6)
+        else if (index == 5)
         {
             Icon_.spriteName = "texture_develop_xian";
         }
