@@ -9,9 +9,9 @@ public class CSystemEnemyComeDataManager : ISingleton<CSystemEnemyComeDataManage
 
     private CEnemyTemplete Enemy_;
 
-	public void SetEnemyID(CEnemyTemplete id)
+	public void SetEnemyID(CEnemyTemplete enemy)
     {
-        Enemy_ = id;
+        Enemy_ = enemy;
     }
 
     public CEnemyTemplete GetEnemyID() {

@@ -540,14 +540,14 @@ public class CSystemIllustratedUIManager : CBaseWindow
                 {
                     // Percent of chips collected, capped at 100 so the padded middle part never
                     // goes negative; the float cast avoids integer division.
-                    float number = (towerList[i].ChipNumber_ * 1f / towerList[i].NeedChipNum_) * 100f;
-                    if (number > 100f)
+                    float percent = (towerList[i].ChipNumber_ * 1f / towerList[i].NeedChipNum_) * 100f;
+                    if (percent > 100f)
                     {
-                        number = 100f;
+                        percent = 100f;
                     }
                     // Inverted so towers nearer completion get a smaller number and sort ahead
                     // when the grid orders children by name.
-                    Number = 100 - (int)number;
+                    Number = 100 - (int)percent;
                 }
                 // The state digit leads the name, so the grid groups items by state before the
                 // progress and ID parts.

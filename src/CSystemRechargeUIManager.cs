@@ -13,22 +13,22 @@ public class CSystemRechargeUIManager : CBaseWindow
 
     void OnEnable()
     {
-        UIEventListener.Get(CloseButton).onClick += OnCloseButtonClick;
+        UIEventListener.Get(CloseButton).onClick += OnButtonClickCallBack;
 
-        UIEventListener.Get(ReceiveButton.gameObject).onClick += OnCloseButtonClick;
+        UIEventListener.Get(ReceiveButton.gameObject).onClick += OnButtonClickCallBack;
 
-        UIEventListener.Get(RechargeButton.gameObject).onClick += OnCloseButtonClick;
+        UIEventListener.Get(RechargeButton.gameObject).onClick += OnButtonClickCallBack;
 
         InitData();
     }
 
     void OnDisable()
     {
-        UIEventListener.Get(CloseButton).onClick -= OnCloseButtonClick;
+        UIEventListener.Get(CloseButton).onClick -= OnButtonClickCallBack;
 
-        UIEventListener.Get(ReceiveButton.gameObject).onClick -= OnCloseButtonClick;
+        UIEventListener.Get(ReceiveButton.gameObject).onClick -= OnButtonClickCallBack;
 
-        UIEventListener.Get(RechargeButton.gameObject).onClick -= OnCloseButtonClick;
+        UIEventListener.Get(RechargeButton.gameObject).onClick -= OnButtonClickCallBack;
     }
 
     private void InitData()
@@ -45,7 +45,7 @@ public class CSystemRechargeUIManager : CBaseWindow
         }
     }
 
-    private void OnCloseButtonClick(GameObject obj)
+    private void OnButtonClickCallBack(GameObject obj)
     {
         if (obj == CloseButton)
         {

@@ -265,7 +265,7 @@ public class CSystemSelectTowerUIManager : CBaseWindow
         LevelProcess = ISingleton<CSystemSelectTowerDataManager>.Instance().GetLevelProcess();
         if (LevelProcess != null)
         {
-            int num = 0;
+            int completeCount = 0;
             // TaskItem is indexed by task position, and LevelProcess.Task is assumed to have at
             // least as many entries as TaskList_.
             for (int i = 0; i < SceneData_.TaskList_.Count; i++)
@@ -276,7 +276,7 @@ public class CSystemSelectTowerUIManager : CBaseWindow
 
                     if (LevelProcess.Task[i])
                     {
-                        num++;
+                        completeCount++;
                     }
                 }
             }
@@ -284,7 +284,7 @@ public class CSystemSelectTowerUIManager : CBaseWindow
             // All tasks count as done only when every entry of LevelProcess.Task is true, and only
             // entries with a TaskItem are counted. For example, 3 of 3 sets isTaskComplete to
             // true, while 2 of 3 sets it to false.
-            if (num == LevelProcess.Task.Length)
+            if (completeCount == LevelProcess.Task.Length)
                 isTaskComplete = true;
             else
                 isTaskComplete = false;

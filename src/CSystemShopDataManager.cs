@@ -253,16 +253,16 @@ public class CSystemShopDataManager : ISingleton<CSystemShopDataManager> {
 	
 	private FlashSaleTime	GetFlashSaleConfigTime(CFlashSaleData flashSaleData)
 	{
-		FlashSaleTime startTime = new FlashSaleTime ();
+		FlashSaleTime saleTime = new FlashSaleTime ();
 
 		// Sale times count from midnight of the game start day, e.g. StartDay_ 2, SellHour_ 20,
 		// Duration_ 30 runs from day+2 20:00 to 20:30.
-		System.DateTime nowTime = CGameData.Instance ().GetPlayerGameShopLog ().GameStartDateTime.Date;
+		System.DateTime gameStartDate = CGameData.Instance ().GetPlayerGameShopLog ().GameStartDateTime.Date;
 
-		startTime.StartTime = nowTime.AddDays (flashSaleData.StartDay_).AddHours (flashSaleData.SellHour_);
-		startTime.EndTime = nowTime.AddDays (flashSaleData.StartDay_).AddHours (flashSaleData.SellHour_).AddMinutes(flashSaleData.Duration_);
-		startTime.PropDataList = flashSaleData.PropList_;
-		return startTime;
+		saleTime.StartTime = gameStartDate.AddDays (flashSaleData.StartDay_).AddHours (flashSaleData.SellHour_);
+		saleTime.EndTime = gameStartDate.AddDays (flashSaleData.StartDay_).AddHours (flashSaleData.SellHour_).AddMinutes(flashSaleData.Duration_);
+		saleTime.PropDataList = flashSaleData.PropList_;
+		return saleTime;
 	}
 
 	/// <summary>
@@ -271,16 +271,16 @@ public class CSystemShopDataManager : ISingleton<CSystemShopDataManager> {
 	/// </summary>
 	public	string	DateDiff(FlashSaleTime fsTime)
 	{
-		System.TimeSpan time1 = new System.TimeSpan (CGameData.Instance ().GetPlayerGameShopLog ().NowDateTime.Ticks);
+		System.TimeSpan nowSpan = new System.TimeSpan (CGameData.Instance ().GetPlayerGameShopLog ().NowDateTime.Ticks);
 
-		System.TimeSpan time2 = new System.TimeSpan (0);
+		System.TimeSpan targetSpan = new System.TimeSpan (0);
 		if (fsTime.Type == ShopFlashSaleType.Selling) {
-			time2 = new System.TimeSpan (fsTime.EndTime.Ticks);
+			targetSpan = new System.TimeSpan (fsTime.EndTime.Ticks);
 		} else if (fsTime.Type == ShopFlashSaleType.UnSellStart) {
-			time2 = new System.TimeSpan (fsTime.StartTime.Ticks);
+			targetSpan = new System.TimeSpan (fsTime.StartTime.Ticks);
 		}
 
-		if (time1 >= time2) {
+		if (nowSpan >= targetSpan) {
 			if(fsTime.Type == ShopFlashSaleType.Selling)
 			{
 				fsTime = GetFlashSaleData();
@@ -291,7 +291,7 @@ public class CSystemShopDataManager : ISingleton<CSystemShopDataManager> {
 				Messenger.Broadcast<FlashSaleTime>(EUIEventType.EN_UI_SHOP_FLASHSALESHOW, fsTime);
 			}
 		} 
-		System.TimeSpan ts =  time1.Subtract(time2).Duration();	
+		System.TimeSpan ts =  nowSpan.Subtract(targetSpan).Duration();	
 		// Duration keeps the difference positive, e.g. 1 day 3 h 5 min 9 s shows "27:05:09".
 		return (ts.Days*24+ts.Hours).ToString("D2") + ":" + ts.Minutes.ToString("D2") + ":" +ts.Seconds.ToString("D2");
 	}

@@ -246,8 +246,8 @@ public class CSystemShopUIManager : CBaseWindow
         {
             // The diamond check is done before opening the result overlay. InitBalance itself
             // never checks the balance and spends straight away.
-            int num = ISingleton<CSystemShopDataManager>.Instance().LotteryData.OnceDiamond_;
-            if (ISingleton<CSystemShopDataManager>.Instance().CheckDiamond(num))
+            int price = ISingleton<CSystemShopDataManager>.Instance().LotteryData.OnceDiamond_;
+            if (ISingleton<CSystemShopDataManager>.Instance().CheckDiamond(price))
             {
                 InitBalance(true);
             }
@@ -258,8 +258,8 @@ public class CSystemShopUIManager : CBaseWindow
         }
         else if (obj == BuyTenButton)
         {
-            int num = ISingleton<CSystemShopDataManager>.Instance().LotteryData.TenDiamond_;
-            if (ISingleton<CSystemShopDataManager>.Instance().CheckDiamond(num))
+            int price = ISingleton<CSystemShopDataManager>.Instance().LotteryData.TenDiamond_;
+            if (ISingleton<CSystemShopDataManager>.Instance().CheckDiamond(price))
             {
                 InitBalance(false);
             }
@@ -281,8 +281,8 @@ public class CSystemShopUIManager : CBaseWindow
         {
             if (isTweenOver)
             {
-                int num = ISingleton<CSystemShopDataManager>.Instance().LotteryData.OnceDiamond_;
-                if (ISingleton<CSystemShopDataManager>.Instance().CheckDiamond(num))
+                int price = ISingleton<CSystemShopDataManager>.Instance().LotteryData.OnceDiamond_;
+                if (ISingleton<CSystemShopDataManager>.Instance().CheckDiamond(price))
                 {
                     StartCoroutine(GetDebris(true));
                 }
@@ -299,8 +299,8 @@ public class CSystemShopUIManager : CBaseWindow
         {
             if (isTweenOver)
             {
-                int num = ISingleton<CSystemShopDataManager>.Instance().LotteryData.TenDiamond_;
-                if (ISingleton<CSystemShopDataManager>.Instance().CheckDiamond(num))
+                int price = ISingleton<CSystemShopDataManager>.Instance().LotteryData.TenDiamond_;
+                if (ISingleton<CSystemShopDataManager>.Instance().CheckDiamond(price))
                 {
                     StartCoroutine(GetDebris(false));
                 }

@@ -63,21 +63,21 @@ public class CSystemUpdateDataManager : ISingleton<CSystemUpdateDataManager>
             {
                 // When the installed version is not in the list at all, the update starts from
                 // index 0.
-                bool b = false;
+                bool isFound = false;
                 for (int i = 0; i < Data.VesionInfoList.Count; i++)
                 {
                     if (VesionData.vesion.Equals(Data.VesionInfoList[i].vesion))
                     {
                         // With duplicate versions in the list, the last match wins.
                         VesionCount = i + 1;
-                        b = true;
+                        isFound = true;
                         if (Data.VesionInfoList[i + 1].IsAllDownload)
                         {
                             IsAllDownLoad = true;
                         }
                     }
                 }
-                if (!b)
+                if (!isFound)
                 {
                     VesionCount = 0;
                     if (Data.VesionInfoList[0].IsAllDownload)

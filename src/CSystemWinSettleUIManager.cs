@@ -165,8 +165,8 @@ public class CSystemWinSettleUIManager : CBaseWindow
         // both must hold at least as many entries as TaskList.
         for (int i = 0; i < TaskList.Length; i++)
         {
-            CSystemSettleTaskManager Groups =TaskList[i];
-            Groups.SetTaskInfo(ISingleton<CGameSceneControl>.Instance().SceneData_.TaskList_[i].Desc
+            CSystemSettleTaskManager taskItem =TaskList[i];
+            taskItem.SetTaskInfo(ISingleton<CGameSceneControl>.Instance().SceneData_.TaskList_[i].Desc
                                                                                     , ISingleton<CGameSceneControl>.Instance().SceneData_.TaskList_[i].Type
                                                                                     , ISingleton<CGameSceneControl>.Instance().SceneData_.TaskList_[i].GetDiamond_
                                                                                     , ISingleton<CGameSceneControl>.Instance().SceneData_.TaskList_[i].TaskData1_
