@@ -20,7 +20,6 @@ public class CSystemDebrisItem : MonoBehaviour {
         Head.spriteName = "texture_goods_" + tower.templeteID + "_0";
         Head.MakePixelPerfect();
         DebrisNumber.text = tower.ChipNumber_.ToString();
-        IsSelected = false;
         Selected.SetActive(false);
     }
 
